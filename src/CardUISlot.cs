@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the cards of one column by index.
+/// </summary>
+public class CardUISlot
+{
+    public CardUI[] Cards;
+}

@@ -1,0 +1,62 @@
+using Zalrevik;
+using UnityEngine;
+
+public class I18nCfg
+{
+    public string DefaultLocale;
+    private StaticMessageSource _messageSource;
+    private MessageSourceAccessor _messageSourceAccessor;
+
+    /// <summary>
+    /// Builds without injection, so GameDefManager is set by hand and Initialize is called
+    /// directly.
+    /// </summary>
+    public static I18nCfg Create(string defaultLocale, GameDefManager gameDefManager)
+    {
+        var cfg = new I18nCfg
+        {
+            DefaultLocale = defaultLocale,
+            GameDefManager = gameDefManager
+        };
+        cfg.Initialize();
+        return cfg;
+    }
+
+
+    /// <summary> 游戏常量表 </summary>
+    [Inject]
+    public GameDefManager GameDefManager { get; set; }
+	
+	public MessageSourceAccessor MessageSourceAccessor { get => _messageSourceAccessor; }
+
+    /// <summary>
+    /// Also runs as the PostConstruct step when injected. Each string item registers a Simplified
+    /// Chinese and an English message under the same code.
+    /// </summary>
+    [PostConstruct]
+    public void Initialize()
+    {
+        var messageSource = new StaticMessageSource();
+        var messages = this.GameDefManager.GetStringItems();
+        if (messages != null)
+        {
+            foreach (var msgs in messages)
+            {
+                AddMessageTo(messageSource, msgs.code, Locale.SIMPLIFIED_CHINESE, msgs.zhcnValue);
+                AddMessageTo(messageSource, msgs.code, Locale.ENGLISH, msgs.enValue);
+            }
+        }
+        _messageSource = messageSource;
+        _messageSourceAccessor = new MessageSourceAccessor(messageSource, null);
+    }
+
+    private void AddMessageTo(StaticMessageSource source, string code, string locale, string msg)
+    {
+        // Entries without a code or text are skipped, so a blank translation leaves that locale
+        // without the message.
+        if (StringUtils.HasText(code) && StringUtils.HasText(msg))
+        {
+            source.AddMessage(code, locale, msg);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+namespace Zalrevik
+{
+    public static class DateUtils
+    {
+        /// <summary>
+        /// The epoch has DateTimeKind.Unspecified, so subtracting a Local time gives a value
+        /// shifted by the UTC offset.
+        /// </summary>
+        private static readonly System.DateTime Jan1st1970 = new System.DateTime(1970, 01, 01, 0, 0, 0);
+
+        /// <summary>
+        /// 当前时间的毫秒值
+        /// DateTime.UtcNow 返回GMT时间
+        /// </summary>
+        public static long CurrentTimeMillis()
+        {
+            return (long) (System.DateTime.UtcNow - Jan1st1970).TotalMilliseconds;
+        }
+
+        public static long GetTimeMillis(System.DateTime dateTime)
+        {
+            return (long) (dateTime - Jan1st1970).TotalMilliseconds;
+        }
+
+        public static System.DateTime FromTimeMillis(long timeMillis)
+        {
+            // Always true, so the input is treated as milliseconds; 1000 gives 1970-01-01 00:00:01
+            // UTC.
+            bool isMillis = true;
+            int multiplier = isMillis ? (int) (System.TimeSpan.TicksPerMillisecond)
+                : (int) (System.TimeSpan.TicksPerSecond);
+            var date = new System.DateTime(Jan1st1970.Ticks + (timeMillis * multiplier), System.DateTimeKind.Utc);
+            return date;
+        }
+
+        /// <summary>
+        /// Compares the UTC date from the timestamp against the local date, so results near
+        /// midnight depend on the time zone.
+        /// </summary>
+        public static bool IsToday(long timestamp)
+        {
+            return IsToday(FromTimeMillis(timestamp));
+        }
+
+        public static bool IsToday(System.DateTime paramDateTime)
+        {
+            // Compares only year, month and day, ignoring Kind.
+            System.DateTime datatimeNow = System.DateTime.Now;
+            return paramDateTime.Year == datatimeNow.Year && paramDateTime.Month == datatimeNow.Month &&
+                   paramDateTime.Day == datatimeNow.Day;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zalrevik
+{
+    /// <summary>
+    /// Implements nothing and is not referenced.
+    /// </summary>
+    internal class WechatIosClient
+    {
+    }
+}
