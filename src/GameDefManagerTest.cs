@@ -31,6 +31,7 @@ public class GameDefManagerTest : MonoBehaviour
 		// Start would hit null.
 		gameDefManager = StrangeIocUtils.GetInstance<GameDefManager>();
 		eventDispatcher = StrangeIocUtils.GetInstance<IEventDispatcher>(ContextKeys.CONTEXT_DISPATCHER);
+		GSLogReportTests = StrangeIocUtils.GetInstance<GSLogReportTests>();
 
 		if (this.Canvas != null)
 		{

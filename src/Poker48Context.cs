@@ -52,6 +52,8 @@ public class Poker48Context : MVCSContext {
 
         // Once() removes the binding after the first START, so StartCommand runs a single time.
         commandBinder.Bind (ContextEvent.START).To<StartCommand> ().Once ();
+        commandBinder.Bind(ApplicationCmd.Setting_Command_Startup).To<SettingCommand>().Once();
+        injectionBinder.Bind<SettingManager>().ToSingleton();
 
         // view
         mediationBinder.Bind<StartView>().To<StartMediator>();

@@ -90,7 +90,7 @@ public class SdkManager
         var adType = ToPlay800AdType(data);
         // Only shows reach AppLog. Clicks go to Play800 alone, and other action types are not
         // reported.
-        if (data.ActionType == AdsActionType.Show)
+        if (data.ActionType == AdsActionType.Shown)
         {
             if (_play800Sdk != null)
             {

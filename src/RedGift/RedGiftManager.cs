@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Zalrevik;
 using RedGift;
-using R = R;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;

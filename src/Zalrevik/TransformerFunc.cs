@@ -1,0 +1,3 @@
+namespace Zalrevik {
+    public delegate O TransformerFunc<I, O>(I input);
+}

@@ -1,0 +1,85 @@
+// Stand-in for Unity's 2D physics queries: Collider2D, BoxCollider2D (box = transform.position + offset ± size/2),
+// Physics2D.Raycast as a point test, OverlapCollider, ContactFilter2D, RaycastHit2D, Collision2D. No simulation runs.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        internal virtual Rect box => new Rect((Vector2)transform.position + offset, Vector2.zero);
+
+        internal bool live => !destroyed && isActiveAndEnabled;
+
+        /// <summary>Fills results with the other enabled colliders on active objects whose boxes overlap this one, the largest
+        /// overlap first (ties: the one created last); triggers only when the filter uses them. Returns the count.</summary>
+        public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results)
+        {
+            Rect me = box;
+            var hits = new List<(Collider2D c, float area)>();
+            foreach (Collider2D c in Physics2D.All())
+            {
+                if (c == this || c.isTrigger && !contactFilter.useTriggers) continue;
+                Rect o = c.box;
+                float w = Mathf.Min(me.x + me.width, o.x + o.width) - System.Math.Max(me.x, o.x);
+                float h = Mathf.Min(me.y + me.height, o.y + o.height) - System.Math.Max(me.y, o.y);
+                if (w > 0 && h > 0) hits.Add((c, w * h));
+            }
+            hits.Reverse();
+            int n = 0;
+            foreach (var hit in hits.OrderByDescending(x => x.area))
+            {
+                if (n >= results.Length) break;
+                results[n++] = hit.c;
+            }
+            return n;
+        }
+    }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+
+        internal override Rect box => new Rect((Vector2)transform.position + offset - size / 2, size);
+    }
+
+    public struct ContactFilter2D
+    {
+        public bool useTriggers;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    public class Collision2D { }
+
+    public static class Physics2D
+    {
+        internal static IEnumerable<Collider2D> All()
+        {
+            foreach (Component c in EngineHost.components.ToArray())
+                if (c is Collider2D col && col.live) yield return col;
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity);
+
+        /// <summary>A point test at origin (the callers cast with a zero direction): the topmost collider, i.e. the one created last,
+        /// whose box contains the point.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        {
+            var hit = new RaycastHit2D();
+            foreach (Collider2D c in All())
+            {
+                Rect b = c.box;
+                if (origin.x >= b.x && origin.x <= b.x + b.width && origin.y >= b.y && origin.y <= b.y + b.height) hit.collider = c;
+            }
+            return hit;
+        }
+    }
+}

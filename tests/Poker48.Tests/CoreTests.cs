@@ -1,0 +1,40 @@
+using Xunit;
+using Zalrevik.Shell;
+
+public class CardTests
+{
+    [Fact]
+    public void PacksTypeAndNumberIntoOneIntAndBack()
+    {
+        var card = Card.CreateCard(CardType.Bomb, 5);
+        Assert.Equal(((int)CardType.Bomb << 8) | 5, card.Value);
+
+        Card back = card.Value;
+        Assert.Equal(CardType.Bomb, back.Type);
+        Assert.Equal(5, back.Number);
+        Assert.Equal(32, back.DisplayNumber);
+        // bits above the type are ignored when decoding
+        Assert.Equal(CardType.Bomb, Card.GetType(card.Value | (1 << 20)));
+    }
+}
+
+public class CmdParserTests
+{
+    [Fact]
+    public void SplitsACommandLineKeepingQuotedTextAndDroppingOptions()
+    {
+        var cmd = new CmdParser().Parse("set-level 12 \"two words\" -f --name=x 3");
+        Assert.Equal("set-level", cmd.Name);
+        Assert.Equal("12", cmd.Arguments.Get(0));
+        Assert.Equal("two words", cmd.Arguments.Get(1));
+        Assert.Equal("3", cmd.Arguments.Get(2));
+        Assert.False(cmd.Arguments.Has(3));
+        Assert.Null(new CmdParser().Parse("   "));
+    }
+
+    [Fact]
+    public void AnUnclosedQuoteRaisesShellException()
+    {
+        Assert.Throws<ShellException>(() => new CmdParser().Parse("say \"unclosed text"));
+    }
+}
