@@ -15,25 +15,38 @@ namespace RedGiftServer
         public static void Main(string[] args)
         {
             var port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("POKER48_SERVER_PORT");
-            var prefix = "http://127.0.0.1:" + (string.IsNullOrEmpty(port) ? "18480" : port) + "/";
-            var server = new GameServer();
+            Start(new GameServer(), string.IsNullOrEmpty(port) ? "18480" : port);
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+        }
+
+        /// <summary>Starts serving on a background thread (tests use this in-process).</summary>
+        public static HttpListener Start(GameServer server, string port)
+        {
+            var prefix = "http://127.0.0.1:" + port + "/";
             var listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();
             Console.WriteLine("[GameServer] listening on " + prefix);
-            while (true)
+            new System.Threading.Thread(() =>
             {
-                var context = listener.GetContext();
-                string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
-                // A form-encoded body (Unity's UnityWebRequest.Post(url, string) escapes its data) is unescaped first.
-                if (!body.TrimStart().StartsWith("{")) body = Uri.UnescapeDataString(body.Replace('+', ' '));
-                var reply = Encoding.UTF8.GetBytes(server.Handle(body));
-                context.Response.ContentType = "application/json; charset=utf-8";
-                context.Response.ContentLength64 = reply.Length;
-                context.Response.OutputStream.Write(reply, 0, reply.Length);
-                context.Response.Close();
-            }
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = listener.GetContext(); } catch (HttpListenerException) { return; } catch (ObjectDisposedException) { return; }
+                    string body;
+                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+                    // A form-encoded body (Unity's UnityWebRequest.Post(url, string) escapes its data) is unescaped first.
+                    if (!body.TrimStart().StartsWith("{")) body = Uri.UnescapeDataString(body.Replace('+', ' '));
+                    string answer;
+                    lock (server) answer = server.Handle(body);
+                    var reply = Encoding.UTF8.GetBytes(answer);
+                    context.Response.ContentType = "application/json; charset=utf-8";
+                    context.Response.ContentLength64 = reply.Length;
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
         }
     }
 }

@@ -83,6 +83,7 @@ namespace UnityEngine
             Application.ResetDefaults();
             Random.rng = new System.Random();
             PlayerPrefs.Load();
+            strange.extensions.context.impl.Context.ResetAll();
         }
 
         internal static void Log(string line)
