@@ -20,7 +20,15 @@ public class Play
 
     static Play()
     {
-        RedGiftServer.Program.Start(Server, "18480");
+        // The server stand-in on a free port of this machine, which the client's URL setting is pointed at.
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        RedGiftServer.Program.Start(Server, port.ToString());
+        var env = (Zalrevik.AbstractEnvironment)Zalrevik.Env.SharedInstance;
+        env.propertySources.AddFirst(new Zalrevik.MapPropertySource("tests",
+            new System.Collections.Hashtable { { "red-gift.server-url", "http://127.0.0.1:" + port } }));
         EngineHost.OnLog += line => current?.Log.Add(line);
     }
 
