@@ -139,6 +139,7 @@ public class CardUI : MonoBehaviour
         if (isBomb)
         {
             GameMediator.instance.ClearColumn(column, true);
+            GameMediator.instance.SaveGame();
         }
         else
         {

@@ -243,8 +243,8 @@ public class GameMediator : EventMediator
 							// refreshed.
 							SaveLastDeckCards();
 							targetScript.Discard();
-							CreatSpawnCard();
 							ChageDiscard(model.Player.DiscardNum - 1);
+							CreatSpawnCard();
 						}
 						else
 						{
@@ -506,7 +506,7 @@ public class GameMediator : EventMediator
 		view.ChageRocky(model.Player.RockyNum);
 		view.UpdateScoreLabValue(model.Player.Score, model.Player.HighestScore);
 		PlayerLevelDef levelDef = GameDefManager.INSTANCE.GetPlayerLevelDef(model.Player.Level);
-		model.SavePlayerData();
+		SaveGame();
 	}
 
 	void CreatSpawnCard()
@@ -995,7 +995,7 @@ public class GameMediator : EventMediator
 			RefDeckCard();
 			model.Player.UndoNum -= 1;
 			view.ChageUndo(model.Player.UndoNum);
-			model.SavePlayerData();
+			SaveGame();
 		}
 		else
 		{
@@ -1015,7 +1015,7 @@ public class GameMediator : EventMediator
 			LoadDeckSlotsCardsByLast();
 			model.Player.RockyNum -= 1;
 			view.ChageRocky(model.Player.RockyNum);
-			model.SavePlayerData();
+			SaveGame();
 		}
 		else
 		{
@@ -1220,7 +1220,7 @@ public class GameMediator : EventMediator
 			card.speed = 1f;
 			card.ReactivateBox();
 			ClearUpCard(card.column, card.Index);
-			model.SavePlayerData();
+			SaveGame();
 		}
 
 

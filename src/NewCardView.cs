@@ -20,8 +20,6 @@ public class NewCardView : View
     internal void Init()
     {
         closeBtn.AddComponent<Button>().onClick.AddListener(OnClose);
-        // Hidden until MainGame_ShowNewCardUI.
-        gameObject.SetActive(false);
     }
 
     public void OnShow(int skinId)

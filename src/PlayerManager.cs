@@ -65,6 +65,7 @@ public class PlayerManager
         player.DiscardNum = 2;
         // GameMediator shows the guide while this is 1 and clears it when the guide is hidden.
         player.isGuide = 1;
+        // The starting skin is owned: GameMediator announces any skin whose rule is met and that is not open.
         player.SetSkinData(new SkinData { skinId = player.CurSkinId, isOpen = 1 });
         for (int i = 0; i < 4; i++)
         {

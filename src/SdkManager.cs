@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Zalrevik;
 using UnityEngine;
+using strange.extensions.context.api;
+using strange.extensions.dispatcher.eventdispatcher.api;
 
 /// <summary>
 /// Starts the analytics and attribution SDKs from environment properties, then forwards login and
@@ -22,6 +24,9 @@ public class SdkManager
 
     [Inject]
     public Zalrevik.IEnvironment environment { get; set; }
+
+    [Inject(ContextKeys.CONTEXT_DISPATCHER)]
+    public IEventDispatcher dispatcher { get; set; }
 
     [PostConstruct]
     public void Initialize()
@@ -56,6 +61,9 @@ public class SdkManager
             _play800Sdk = new Play800Sdk();
             _play800Sdk.SendActivateLog();
         }
+
+        // Every ad event of the ad service (ToponAdManager) is reported here.
+        dispatcher.AddListener(ApplicationCmd.Ads_CommonEvent, evt => ReportAdEvent((AdsEvent)evt.data));
     }
 
     /// <summary>

@@ -65,7 +65,9 @@ public class StartMediator : EventMediator
 
     void Start()
     {
-        
+        // The start screen is shown by the scene at launch, not through OnShow: the music icon is set
+        // here, after AudioManager.Start has settled the saved choice.
+        view.UpdateMusicStage();
     }
 
     // Update is called once per frame

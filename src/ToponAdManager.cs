@@ -1074,7 +1074,7 @@ public class ToponAdManager :AdsServiceLike
                 onSuccess();
             }
         });
-        _adContextMap[showType] = adContext;
+        if (!_adContextMap.ContainsKey(showType)) _adContextMap[showType] = adContext;
         return adContext;
     }
     private AdContext GetAdContext(AdsShowType showType)

@@ -23,6 +23,8 @@ namespace Poker48Host
         public static List<GameObject> Build(string scene)
         {
             _hidden = new List<GameObject>();
+            // The device's WeChat SDK; its user's avatar is served by the game-server stand-in.
+            WechatSdk.WechatHelper.Register(Zalrevik.Env.Get(GameHttpService.ServerUrlKey) + "/avatar.png");
             var roots = new List<GameObject>();
             if (scene == Main) roots.Add(Obj(null, "Poker48Root", 0, 0, 0, 0, typeof(Poker48Root)));
             else if (scene == Test) roots.Add(Obj(null, "Poker48TestRoot", 0, 0, 0, 0, typeof(TestContextView)));
@@ -121,7 +123,7 @@ namespace Poker48Host
             show.lab = Label(sh, "lab", 540, 750, "", 800, 160);
             show.closeBtn = Plain(sh, "closeBtn", 540, 500, 300, 120, "确定");
 
-            var newCard = View<NewCardView>(c, "NewCardView"); var n = newCard.transform;
+            var newCard = Hidden(View<NewCardView>(c, "NewCardView")); var n = newCard.transform;
             newCard.cardImg = Img(n, "cardImg", 540, 1150, 300, 420);
             newCard.lab = Label(n, "lab", 540, 800);
             newCard.closeBtn = Plain(n, "closeBtn", 540, 500, 300, 120, "确定");

@@ -34,7 +34,7 @@ namespace RedGift
         {
             // Coroutines cannot start on an inactive object, so the avatar is not loaded while the
             // view is hidden.
-            if (!gameObject.activeSelf)
+            if (!gameObject.activeInHierarchy)
             {
                 return;
             }

@@ -51,6 +51,7 @@ namespace Zalrevik {
                 {SettingItemType.SoundMusic, _musicVolume},
                 {SettingItemType.SoundEffect, _effectVolume}
             };
+            Debug.Log("[Setting] item values " + ObjectUtils.NullSafeToString(items, true));
             dispatcher.Dispatch(Setting_ItemValues, items);
         }
 

@@ -8,9 +8,13 @@ namespace RedGiftServer
 {
     public static class Program
     {
+        /// <summary>The image every GET answers: the avatar the WeChat stand-in gives its user (a 16x16 PNG).</summary>
+        public static readonly byte[] Avatar = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAIAAACQkWg2AAAAFklEQVR42mPQPchAEmIY1TCqYfhqAAC1ZO4BaPKCrQAAAABJRU5ErkJggg==");
+
         /// <summary>
         /// Serves http://127.0.0.1:PORT/ (PORT: first argument, else env POKER48_SERVER_PORT, else 18480):
-        /// every POST body is one message for GameServer.Handle, answered with its reply.
+        /// every POST body is one message for GameServer.Handle, answered with its reply; every GET answers the avatar image.
         /// </summary>
         public static void Main(string[] args)
         {
@@ -33,20 +37,29 @@ namespace RedGiftServer
                 {
                     HttpListenerContext context;
                     try { context = listener.GetContext(); } catch (HttpListenerException) { return; } catch (ObjectDisposedException) { return; }
+                    if (context.Request.HttpMethod == "GET")
+                    {
+                        Send(context, "image/png", Avatar);
+                        continue;
+                    }
                     string body;
                     using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
                     // A form-encoded body (Unity's UnityWebRequest.Post(url, string) escapes its data) is unescaped first.
                     if (!body.TrimStart().StartsWith("{")) body = Uri.UnescapeDataString(body.Replace('+', ' '));
                     string answer;
                     lock (server) answer = server.Handle(body);
-                    var reply = Encoding.UTF8.GetBytes(answer);
-                    context.Response.ContentType = "application/json; charset=utf-8";
-                    context.Response.ContentLength64 = reply.Length;
-                    context.Response.OutputStream.Write(reply, 0, reply.Length);
-                    context.Response.Close();
+                    Send(context, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(answer));
                 }
             }) { IsBackground = true }.Start();
             return listener;
+        }
+
+        private static void Send(HttpListenerContext context, string contentType, byte[] reply)
+        {
+            context.Response.ContentType = contentType;
+            context.Response.ContentLength64 = reply.Length;
+            context.Response.OutputStream.Write(reply, 0, reply.Length);
+            context.Response.Close();
         }
     }
 }

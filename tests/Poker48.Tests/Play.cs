@@ -20,6 +20,8 @@ public class Play
 
     static Play()
     {
+        // Saved data of this test run only.
+        Environment.SetEnvironmentVariable("POKER48_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "poker48-tests-" + Guid.NewGuid().ToString("N")));
         // The server stand-in on a free port of this machine, which the client's URL setting is pointed at.
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
@@ -43,7 +45,8 @@ public class Play
     public static Play Restart(string scene = "main")
     {
         EngineHost.Reset();
-        // A new process would start with no GM console listeners from an earlier run.
+        // A new process would start signed out, with no GM console listeners from an earlier run.
+        RedGift.AccessTokenHolder.accessToken = null;
         typeof(DebugLogView).GetField("GmCommandReceived", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.SetValue(null, null);
         var play = new Play();
         current = play;

@@ -1,0 +1,128 @@
+using System;
+using Xunit;
+using Zalrevik.I18n;
+using Zalrevik.Shell;
+
+/// <summary>
+/// The host's test scene (issue 12): the GM console, the developer panel and the I18n test view.
+/// </summary>
+public class TestSceneTests : IDisposable
+{
+    // The current locale is a static of the game (the I18n button leaves en): a new process starts without one.
+    public TestSceneTests() => LocaleContextHolder.SetLocale(null);
+
+    public void Dispose() => LocaleContextHolder.SetLocale(null);
+
+    private static void Gm(Play play, string line)
+    {
+        play.Do("text DebugLogView/input " + line, "click DebugLogView/sendBtn");
+    }
+
+    [Fact]
+    public void GmCommandsSetTheSavedPlayerAndPrintTheTables()
+    {
+        var play = Play.NewPlayer("test");
+        foreach (var line in new[] { "set-level 3", "set-score 120", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101" })
+            Gm(play, line);
+
+        Assert.True(play.Logged("[Shell] Evaluate level = 3."));
+        Assert.True(play.Logged("[Shell] Evaluate level 2 = { PlayerLevelDef , Level = 2, LevelUpExp = 45}"));
+        Assert.True(play.Logged("[Shell] Evaluate option 1101 = 3."));
+
+        var saved = Play.Restart("test").Player;
+        Assert.Equal(new[] { 3, 120, 4, 5, 6 }, new[] { saved.Level, saved.Score, saved.UndoNum, saved.RockyNum, saved.DiscardNum });
+    }
+
+    [Fact]
+    public void AnUnknownCommandAndABadArgumentAreLogged()
+    {
+        var play = Play.NewPlayer("test");
+        Gm(play, "no-such 2");
+        Assert.True(play.Logged("[Shell] Not found cmd handler no-such"));
+
+        Gm(play, "set-score abc");
+        Assert.True(play.Logged("[Shell] Parse Arg Error System.FormatException"));
+    }
+
+    [Fact]
+    public void TheDeveloperPanelButtonsLogTheirResults()
+    {
+        var play = Play.NewPlayer("test");
+        play.Do("wait 2"); // signed in to the server stand-in
+
+        play.Do("gui env", "gui sdk", "gui delay", "wait 1.9");
+        Assert.True(play.Logged("[TEST] Env app-name = Poker48"));
+        Assert.True(play.Logged("[TEST] properties { ReYunProperties , AppKey = fake-reyun-app-key"));
+        Assert.True(play.Logged("Cards [Normal#5,Bomb#1,Bomb#2]"));
+        Assert.True(play.Logged("[TalkingData] OnLogin"));
+        Assert.True(play.Logged("[test delay] delay start"));
+        Assert.False(play.Logged("[test delay] delay execute"));
+        play.Do("wait 0.2");
+        Assert.True(play.Logged("[test delay] delay execute"));
+
+        play.Do("gui 玩家等级", "gui Test Ads Event", "wait 1", "gui I18n", "gui BeanUtils2");
+        Assert.True(play.Logged("level = 10, levelDef = { PlayerLevelDef , Level = 10, LevelUpExp = 165}"));
+        Assert.True(play.Logged("reply {\"type\":\"system_client_report\""));
+        Assert.True(play.Logged("[i18n] zh-TW -- common_collect -- 领取"));
+        Assert.True(play.Logged("[i18n] en -- common_collect -- Collect"));
+        Assert.True(play.Logged("[TEST] BeanUtils2{ MissionDef , id = 1}"));
+    }
+
+    [Fact]
+    public void TheI18nTestViewIsRelabelledWhenTheLocaleChanges()
+    {
+        var play = Play.NewPlayer("test");
+        Assert.Contains("\"开始游戏\"", play.Dump("Canvas/I18nFooView"));
+
+        play.Do("gui 设置-local-en", "wait 0.1");
+        Assert.Contains("\"Start\"", play.Dump("Canvas/I18nFooView"));
+        Assert.True(play.Logged("[I18nFoo] en: Start"));
+    }
+
+    public class ArgBean
+    {
+        public object[] Got;
+
+        [ShellMethod("args")]
+        public string Args(int n, double d, bool b, SettingItemType item)
+        {
+            Got = new object[] { n, d, b, item };
+            return "ok";
+        }
+    }
+
+    [Fact]
+    public void TheShellConvertsEachArgumentToItsParameterType()
+    {
+        var bean = new ArgBean();
+        var registrar = new StandardMethodTargetRegistrar();
+        registrar.AddCommandBean(bean);
+        var shell = new Shell { Registrar = registrar.Register };
+        shell.Initialize();
+        DebugLogView.GmCommandReceived -= shell.OnInput;
+
+        shell.OnInput("args 7 0.5 1 soundmusic");
+        Assert.Equal(new object[] { 7, 0.5, true, SettingItemType.SoundMusic }, bean.Got);
+    }
+
+    public class EchoBean
+    {
+        [ShellMethod]
+        public string Echo(string s) => s;
+    }
+
+    public class OtherEchoBean
+    {
+        [ShellMethod("Echo")]
+        public string Repeat(string s) => s + s;
+    }
+
+    [Fact]
+    public void ADuplicateCommandNameIsRejectedAtRegistration()
+    {
+        var registrar = new StandardMethodTargetRegistrar();
+        registrar.AddCommandBean(new EchoBean());
+        registrar.AddCommandBean(new OtherEchoBean());
+        Assert.Throws<ArgumentException>(() => registrar.Register(new ConfigurableCommandRegistry()));
+    }
+}
