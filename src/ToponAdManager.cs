@@ -1074,7 +1074,7 @@ public class ToponAdManager :AdsServiceLike
                 onSuccess();
             }
         });
-        if (!_adContextMap.ContainsKey(showType)) _adContextMap[showType] = adContext;
+        _adContextMap[showType] = adContext;
         return adContext;
     }
     private AdContext GetAdContext(AdsShowType showType)

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum TalkingDataAccountType { ANONYMOUS, REGISTERED, SINA_WEIBO, QQ, QQ_WEIBO, ND91, WEIXIN, TYPE1, TYPE2 }
+public enum TalkingDataAccountType { ANONYMOUS }
 
 public static class TalkingDataPlugin
 {
