@@ -24,7 +24,7 @@ namespace Poker48Host
         {
             _hidden = new List<GameObject>();
             // The device's WeChat SDK; its user's avatar is served by the game-server stand-in.
-            WechatSdk.WechatHelper.Register(Zalrevik.Env.Get(GameHttpService.ServerUrlKey) + "/avatar.png");
+            WechatSdk.WechatHelper.Register(() => Zalrevik.Env.Get(GameHttpService.ServerUrlKey) + "/avatar.png");
             var roots = new List<GameObject>();
             if (scene == Main) roots.Add(Obj(null, "Poker48Root", 0, 0, 0, 0, typeof(Poker48Root)));
             else if (scene == Test) roots.Add(Obj(null, "Poker48TestRoot", 0, 0, 0, 0, typeof(TestContextView)));

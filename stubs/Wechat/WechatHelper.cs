@@ -21,10 +21,10 @@ namespace WechatSdk
         private readonly HashSet<string> _codes = new HashSet<string>();
         private readonly HashSet<string> _tokens = new HashSet<string>();
 
-        /// <summary>Makes the bridge answer the Java class with this stand-in; the user's avatar is the image at avatarUrl.</summary>
-        public static void Register(string avatarUrl)
+        /// <summary>Makes the bridge answer the Java class with this stand-in; the user's avatar is the image at avatarUrl(), asked when the SDK is created.</summary>
+        public static void Register(System.Func<string> avatarUrl)
         {
-            AndroidBridge.RegisterObject(JavaClass, args => new WechatHelper((AndroidJavaProxy)args[0], avatarUrl));
+            AndroidBridge.RegisterObject(JavaClass, args => new WechatHelper((AndroidJavaProxy)args[0], avatarUrl()));
         }
 
         public WechatHelper(AndroidJavaProxy listener, string avatarUrl)

@@ -28,6 +28,7 @@ public class Play
         var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         RedGiftServer.Program.Start(Server, port.ToString());
+        Zalrevik.Env.ActiveProfiles = EnvCfg.GetProfiles(); // as Poker48Root does before the environment is first read
         var env = (Zalrevik.AbstractEnvironment)Zalrevik.Env.SharedInstance;
         env.propertySources.AddFirst(new Zalrevik.MapPropertySource("tests",
             new System.Collections.Hashtable { { "red-gift.server-url", "http://127.0.0.1:" + port } }));
