@@ -32,15 +32,10 @@ public enum AdsProvider
 /// </summary>
 public interface AdsServiceLike
 {
-    void Initlaize();
-    bool IsRewardedReady();
     void ShowRewarded(object adsEventSource, VoidCallback onSuccess);
-    bool IsInterstitialReady();
     void ShowInterstitialAd(object adsEventSource, VoidCallback onSuccess);
-    void ShowBannerAd(object adsEventSource = null);
     void hideBannerAd();
     void reshowBannerAd();
-    bool IsNativeAdReady();
     void ShowNativeAd(object adsEventSource, Rect nativeAdRect);
     void CloseNativeAd();
 }

@@ -21,7 +21,6 @@ public class DebugLogView : MonoBehaviour
     private void OnSend()
     {
         string line = input.text;
-        // Cleared first, so a command may write a new line into the console.
         input.text = "";
         Debug.Log("[GM] > " + line);
         if (GmCommandReceived != null)

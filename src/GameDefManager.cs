@@ -4,17 +4,12 @@ using UnityEngine;
 
 /// <summary>
 /// The game's config tables, read from the JSON files under Resources/Config.
-/// INSTANCE is the context's bound singleton once it is built (its PostConstruct); until then the
-/// latest hand-made instance stands in. Every instance reads the same files.
+/// INSTANCE is the context's bound singleton once it is built (its PostConstruct); until then an
+/// instance made on first use stands in. Every instance reads the same files.
 /// </summary>
 public class GameDefManager
 {
-    /// <summary>Deck cards are drawn with numbers 1..6, that is faces 2..64.</summary>
-    public const int DECK_MIN_NUMBER = 1;
-    public const int DECK_MAX_NUMBER = 6;
-
     private static GameDefManager _instance;
-    private static bool _instanceBound;
 
     private readonly Dictionary<int, string> _options = new Dictionary<int, string>();
     private readonly SortedDictionary<int, PlayerLevelDef> _levels = new SortedDictionary<int, PlayerLevelDef>();
@@ -25,7 +20,7 @@ public class GameDefManager
 
     public static GameDefManager INSTANCE
     {
-        get { return _instance ?? new GameDefManager(); }
+        get { return _instance ?? (_instance = new GameDefManager()); }
     }
 
     public GameDefManager()
@@ -40,28 +35,17 @@ public class GameDefManager
         foreach (var skin in _skins)
             _skinsById[skin.Id] = skin;
         _strings = Load<StringItemDef>("StringItem");
-        if (!_instanceBound)
-        {
-            _instance = this;
-        }
     }
 
     [PostConstruct]
     public void OnBound()
     {
         _instance = this;
-        _instanceBound = true;
     }
 
     private static T[] Load<T>(string name)
     {
-        var asset = Resources.Load<TextAsset>("Config/" + name);
-        if (asset == null)
-        {
-            Debug.LogErrorFormat("[GameDef] missing table Config/{0}", name);
-            return new T[0];
-        }
-        return JsonMapper.ToObject<T[]>(asset.text);
+        return JsonMapper.ToObject<T[]>(Resources.Load<TextAsset>("Config/" + name).text);
     }
 
     public IEnumerable<SkinDef> GetSkinDefs()
@@ -103,10 +87,7 @@ public class GameDefManager
 
     public string GetGameOptionString(int id)
     {
-        string value;
-        if (!_options.TryGetValue(id, out value))
-            throw new KeyNotFoundException("GameOption " + id);
-        return value;
+        return _options[id];
     }
 
     public int GetGameOptionInt(int id)
@@ -115,11 +96,11 @@ public class GameDefManager
     }
 
     /// <summary>
-    /// The number of a new deck card.
+    /// The number of a new deck card: 1..6, that is faces 2..64.
     /// </summary>
     public int RandomCard()
     {
-        return Random.Range(DECK_MIN_NUMBER, DECK_MAX_NUMBER + 1);
+        return Random.Range(1, 7);
     }
 
     public IEnumerable<StringItemDef> GetStringItems()

@@ -27,7 +27,7 @@ public class GameDefManagerTest : MonoBehaviour
 	{
 		GameObject.FindWithTag("MainCamera");
 
-		// Both are resolved from the StrangeIoC context in Start. Buttons that use them before
+		// All three are resolved from the StrangeIoC context in Start. Buttons that use them before
 		// Start would hit null.
 		gameDefManager = StrangeIocUtils.GetInstance<GameDefManager>();
 		eventDispatcher = StrangeIocUtils.GetInstance<IEventDispatcher>(ContextKeys.CONTEXT_DISPATCHER);

@@ -12,11 +12,6 @@ public class SkinDef
     public int unlockParameter;
     public int unlckAdType;
     public int isPureColor;
-
-    public override string ToString()
-    {
-        return ObjectUtils.ToStringReflection(this);
-    }
 }
 
 /// <summary>
@@ -28,11 +23,6 @@ public class CardDef
     public int value;
     public int rewardExp;
     public int Exp;
-
-    public override string ToString()
-    {
-        return ObjectUtils.ToStringReflection(this);
-    }
 }
 
 /// <summary>

@@ -96,7 +96,6 @@ public class GameView : View
     /// </summary>
     public void UpdateExpValue(float value)
     {
-        value = value < 0f ? 0f : Mathf.Min(value, 1f);
         expBar.sizeDelta = new Vector2(expBarWidth * value, expBar.sizeDelta.y);
         expLab.text = Mathf.RoundToInt(value * 100) + "%";
     }
@@ -127,29 +126,10 @@ public class GameView : View
     }
 
     /// <summary>
-    /// Redraws every card on the board (columns and deck) in the given skin.
+    /// The HUD has no skinned parts: GameMediator recolours the cards and GameBgView the
+    /// background right after this call.
     /// </summary>
     public void UpdateSkin(SkinDef skin)
     {
-        UpdateCardSkin(cardSlotsContent.transform, skin.Id);
-        UpdateCardSkin(cardSpawnContent.transform, skin.Id);
-    }
-
-    private void UpdateCardSkin(Transform parent, int skinId)
-    {
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            Transform child = parent.GetChild(i);
-            CardUI cardUI = child.GetComponent<CardUI>();
-            if (cardUI != null)
-            {
-                cardUI.SkinID = skinId;
-                cardUI.UpdateValue();
-            }
-            else
-            {
-                UpdateCardSkin(child, skinId);
-            }
-        }
     }
 }

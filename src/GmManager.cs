@@ -11,8 +11,6 @@ public class GmManager
     [Inject]
     public GmMetadataCommands GmMetadataCommands { get; set; }
 
-    public Zalrevik.Shell.Shell Shell { get; private set; }
-
     [PostConstruct]
     public void Initialize()
     {
@@ -20,8 +18,8 @@ public class GmManager
         registrar.AddCommandBean(GmPlayerHandler);
         registrar.AddCommandBean(GmMetadataCommands);
 
-        Shell = new Zalrevik.Shell.Shell();
-        Shell.Registrar = registrar.Register;
-        Shell.Initialize();
+        var shell = new Zalrevik.Shell.Shell();
+        shell.Registrar = registrar.Register;
+        shell.Initialize();
     }
 }

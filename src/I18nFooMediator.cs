@@ -17,11 +17,6 @@ namespace Logic
             LocaleChangedSupport = true;
         }
 
-        public override void OnRemove()
-        {
-            LocaleChangedSupport = false;
-        }
-
         protected override void OnLocaleChanged(string locale)
         {
             Debug.LogFormat("[I18nFoo] {0}: {1}", locale, view.label.text);

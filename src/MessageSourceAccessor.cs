@@ -24,17 +24,6 @@ public class MessageSourceAccessor
         var message = _messageSource.GetMessage(code, LocaleContextHolder.GetLocale())
                       ?? _messageSource.GetMessage(code, _defaultLocale)
                       ?? code;
-        if (args == null || args.Length == 0)
-        {
-            return message;
-        }
-        try
-        {
-            return string.Format(message, args);
-        }
-        catch (System.FormatException)
-        {
-            return message;
-        }
+        return args.Length == 0 ? message : string.Format(message, args);
     }
 }

@@ -29,11 +29,11 @@ public class NewCardView : View
         // The same condition texts as UnlockCardView.
         SkinDef def = GameDefManager.INSTANCE.GetSkinDefById(skinId);
         string conditionstr = "";
-        if (def != null && def.unlockType == 1)
+        if (def.unlockType == 1)
         {
             conditionstr = "等级达到" + def.unlockParameter + "级";
         }
-        else if (def != null && def.unlockType == 2)
+        else if (def.unlockType == 2)
         {
             conditionstr = "评分达到" + def.unlockParameter;
         }

@@ -6,8 +6,6 @@ using strange.extensions.mediation.impl;
 public class PauseMediator : EventMediator
 {
     [Inject]
-    public PlayerManager model { get; set; }
-    [Inject]
     public PauseView view { get; set; }
 
     public override void OnRegister()
@@ -21,7 +19,7 @@ public class PauseMediator : EventMediator
 
     private void OnShowView()
     {
-        view.OnShow(model.Player.Score, model.Player.HighestScore);
+        view.OnShow();
     }
 
     private void OnContinue()

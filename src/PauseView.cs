@@ -15,8 +15,6 @@ public class PauseView : View
     public GameObject continueBtn;
     public GameObject restartBtn;
     public GameObject homeBtn;
-    public Text scoreLab;
-    public Text highScoreLab;
 
     [Inject]
     public IEventDispatcher dispatcher { get; set; }
@@ -30,11 +28,9 @@ public class PauseView : View
         gameObject.SetActive(false);
     }
 
-    public void OnShow(int score, int highestScore)
+    public void OnShow()
     {
         gameObject.SetActive(true);
-        scoreLab.text = score.ToString();
-        highScoreLab.text = "最高分：" + highestScore;
     }
 
     private void OnClick(string evt)

@@ -38,24 +38,11 @@ public class PlayerManager
     private PlayerData Load()
     {
         string json = PlayerPrefs.GetString(PREFS_KEY, "");
-        if (string.IsNullOrEmpty(json))
-        {
-            return null;
-        }
-        try
-        {
-            return JsonMapper.ToObject<PlayerData>(json);
-        }
-        catch (System.Exception e)
-        {
-            Debug.LogErrorFormat("[Player] saved data unreadable, starting anew: {0}", e.Message);
-            return null;
-        }
+        return string.IsNullOrEmpty(json) ? null : JsonMapper.ToObject<PlayerData>(json);
     }
 
     private PlayerData CreatePlayer()
     {
-        var defs = GameDefs ?? GameDefManager.INSTANCE;
         var player = new PlayerData();
         player.Level = 1;
         player.CurSkinId = 1001;
@@ -73,8 +60,8 @@ public class PlayerManager
         }
         player.SpawnCards = new Card[]
         {
-            Card.CreateCard(CardType.Normal, defs.RandomCard()),
-            Card.CreateCard(CardType.Normal, defs.RandomCard()),
+            Card.CreateCard(CardType.Normal, GameDefs.RandomCard()),
+            Card.CreateCard(CardType.Normal, GameDefs.RandomCard()),
         };
         _player = player;
         SavePlayerData();
@@ -85,7 +72,6 @@ public class PlayerManager
     public void SavePlayerData()
     {
         PlayerPrefs.SetString(PREFS_KEY, JsonMapper.ToJson(Player));
-        PlayerPrefs.Save();
     }
 
     public void SaveModle()

@@ -29,11 +29,7 @@ public class SkinItem : MonoBehaviour
         SetChildActive("ad", isManualOpen && !isAdOpen);
 
         // Skin 3 loads "MyImg/CarSkin/3/skin" under the key "3skin", as UnlockCardView does.
-        Transform img = transform.Find("img");
-        if (img != null)
-        {
-            img.GetComponent<Image>().sprite = Util.GetSpritePrefabs(skin.Id + "skin", "MyImg/CarSkin/" + skin.Id + "/skin");
-        }
+        transform.Find("img").GetComponent<Image>().sprite = Util.GetSpritePrefabs(skin.Id + "skin", "MyImg/CarSkin/" + skin.Id + "/skin");
     }
 
     public void OnSelectItem(bool isSelect)
@@ -43,11 +39,7 @@ public class SkinItem : MonoBehaviour
 
     private void SetChildActive(string childName, bool active)
     {
-        Transform child = transform.Find(childName);
-        if (child != null)
-        {
-            child.gameObject.SetActive(active);
-        }
+        transform.Find(childName).gameObject.SetActive(active);
     }
 
     private void OnClick()

@@ -1,4 +1,3 @@
-using System;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -10,15 +9,7 @@ public static class StrangeIocUtils
 {
     private static CrossContext Current
     {
-        get
-        {
-            var context = Context.firstContext as CrossContext;
-            if (context == null)
-            {
-                throw new InvalidOperationException("[StrangeIocUtils] no context has started");
-            }
-            return context;
-        }
+        get { return (CrossContext) Context.firstContext; }
     }
 
     public static T GetInstance<T>()

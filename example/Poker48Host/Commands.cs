@@ -28,13 +28,10 @@ namespace Poker48Host
             {
                 switch (tokens[0].Text)
                 {
-                    case "click": // a Button's onClick, or a Toggle flipped as a click on it would
-                        var target = Find(Arg(tokens, 1));
-                        var button = target.GetComponent<Button>();
-                        var flip = target.GetComponent<Toggle>();
-                        if (button != null) button.onClick.Invoke();
-                        else if (flip != null) flip.isOn = !flip.isOn;
-                        else throw new ArgumentException("no Button on " + Arg(tokens, 1));
+                    case "click":
+                        var button = Find(Arg(tokens, 1)).GetComponent<Button>();
+                        if (button == null) throw new ArgumentException("no Button on " + Arg(tokens, 1));
+                        button.onClick.Invoke();
                         break;
                     case "toggle":
                         var toggle = Find(Arg(tokens, 1)).GetComponent<Toggle>();
@@ -44,8 +41,7 @@ namespace Poker48Host
                         toggle.isOn = state == "on";
                         break;
                     case "text":
-                        var go = Find(Arg(tokens, 1));
-                        var text = go.GetComponent<Text>() ?? go.GetComponentInChildren<Text>();
+                        var text = Find(Arg(tokens, 1)).GetComponent<Text>();
                         if (text == null) throw new ArgumentException("no Text on " + Arg(tokens, 1));
                         text.text = Rest(line, tokens, 2);
                         break;

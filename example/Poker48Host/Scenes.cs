@@ -19,8 +19,8 @@ namespace Poker48Host
         // Views that must wake (so they register with the context) but start hidden, as the scene shows them.
         private static List<GameObject> _hidden;
 
-        /// <summary>Builds "main", "test" or "redgift" and activates it; returns the roots in activation order.</summary>
-        public static List<GameObject> Build(string scene)
+        /// <summary>Builds "main", "test" or "redgift" and activates it.</summary>
+        public static void Build(string scene)
         {
             _hidden = new List<GameObject>();
             // The device's WeChat SDK; its user's avatar is served by the game-server stand-in.
@@ -28,8 +28,7 @@ namespace Poker48Host
             var roots = new List<GameObject>();
             if (scene == Main) roots.Add(Obj(null, "Poker48Root", 0, 0, 0, 0, typeof(Poker48Root)));
             else if (scene == Test) roots.Add(Obj(null, "Poker48TestRoot", 0, 0, 0, 0, typeof(TestContextView)));
-            else if (scene == RedGift) roots.Add(Obj(null, "RedGiftContextView", 0, 0, 0, 0, typeof(RedGiftContextView)));
-            else throw new ArgumentException("unknown scene: " + scene + " (main, test or redgift)");
+            else roots.Add(Obj(null, "RedGiftContextView", 0, 0, 0, 0, typeof(RedGiftContextView)));
 
             var camera = Obj(null, "Main Camera", 540, 960, 1080, 1920, typeof(Camera), typeof(AudioSource));
             camera.tag = "MainCamera";
@@ -48,7 +47,6 @@ namespace Poker48Host
             else
             {
                 camera.AddComponent<AudioManager>();
-                camera.AddComponent<FPSManager>();
                 MainUi(canvas.transform, prefabs);
                 RedGiftUi(canvas.transform, prefabs);
                 TipUi(canvas.transform);
@@ -57,7 +55,6 @@ namespace Poker48Host
 
             foreach (var root in roots) root.SetActive(true);
             foreach (var view in _hidden) view.SetActive(false);
-            return roots;
         }
 
         private static void MainUi(Transform c, Transform prefabs)
@@ -99,13 +96,10 @@ namespace Poker48Host
             game.guide = Plain(g, "guide", 540, 800, 800, 200, "按住下方的牌，拖到上方的一列");
             game.cardPrefabs = Card(prefabs, "Card", 0, 0, 1, true);
             var mult = Obj(prefabs, "CardMultiplier", 0, 0, 200, 100, typeof(CardMultiplier)).GetComponent<CardMultiplier>();
-            mult.bgImg = Img(mult.transform, "bgImg", 0, 0, 200, 100);
             mult.lab = Label(mult.transform, "lab", 0, 0, "", 200, 100);
             game.cardMultiplierPrefabs = mult.gameObject;
 
             var pause = View<PauseView>(c, "PauseView"); var p = pause.transform;
-            pause.scoreLab = Label(p, "scoreLab", 540, 1250, "", 400);
-            pause.highScoreLab = Label(p, "highScoreLab", 540, 1150, "", 400);
             pause.continueBtn = Plain(p, "continueBtn", 540, 900, 400, 120, "继续");
             pause.restartBtn = Plain(p, "restartBtn", 540, 720, 400, 120, "重新开始");
             pause.homeBtn = Plain(p, "homeBtn", 540, 540, 400, 120, "主页");
@@ -229,12 +223,8 @@ namespace Poker48Host
             row.AmountText = Label(row.transform, "AmountText", 350, 0, "", 200, 60);
             history.ItemPrefab = row.gameObject;
 
-            var waiting = Hidden(View<WaitingIcon>(rg, "WaitingIcon", 90, 1100, 150, 150, typeof(Image), typeof(Animation), typeof(Button)));
-            waiting.Animation = AddClip(waiting.GetComponent<Animation>(), "WaitingIconAni", 1f, null);
-            waiting.Button = waiting.GetComponent<Button>();
-
             var icon = View<ExchangeIcon>(rg, "ExchangeIcon", 990, 1100, 150, 150, typeof(Image), typeof(Animation), typeof(Button));
-            icon.Animation = AddClip(icon.GetComponent<Animation>(), "ExchangeIconAni", 1f, null);
+            icon.Animation = icon.GetComponent<Animation>();
             icon.Button = icon.GetComponent<Button>();
             icon.BalanceText = Label(icon.transform, "BalanceText", 990, 1040, "", 150, 50);
 
@@ -242,7 +232,7 @@ namespace Poker48Host
             var group = View<RedGiftView>(rg, "RedGiftView");
             group.AcceptView = accept; group.RewardedView = rewarded; group.ExchangeGemView = gem;
             group.ExchangeInputView = input; group.ExchangeSuccView = succ; group.ExchangeHistoryView = history;
-            group.WaitingIcon = waiting; group.ExchangeIcon = icon; group.WechatView = wechat;
+            group.ExchangeIcon = icon; group.WechatView = wechat;
         }
 
         private static GameObject TestUi(Transform c)
@@ -255,7 +245,7 @@ namespace Poker48Host
             return Obj(null, "GameDefManagerTest", 0, 0, 0, 0, typeof(GameDefManagerTest));
         }
 
-        /// <summary>The card: CardUI with its Images, and for the playing card a box and the merge/stack animations.</summary>
+        /// <summary>The card: CardUI with its Images, and for the playing card a box, the drop glow, the victory effect and the merge/stack animations.</summary>
         private static GameObject Card(Transform parent, string name, float x, float y, int value, bool playable)
         {
             var card = playable ? Obj(parent, name, x, y, 200, 280, typeof(BoxCollider2D), typeof(Animation), typeof(CardUI))
@@ -265,11 +255,11 @@ namespace Poker48Host
             ui.body = Img(card.transform, "body", x, y, 200, 280);
             ui.text = Img(card.transform, "text", x, y, 120, 120);
             ui.PowerUpIcon = Img(card.transform, "PowerUpIcon", x + 60, y + 100, 60, 60);
-            ui.cardDropGlow = Img(card.transform, "cardDropGlow", x, y, 220, 300);
-            ui.VictoryEffect = Obj(card.transform, "VictoryEffect", x, y, 200, 280, typeof(ParticleSystem));
-            ui.VictoryEffect.SetActive(false);
             if (playable)
             {
+                ui.cardDropGlow = Img(card.transform, "cardDropGlow", x, y, 220, 300);
+                ui.VictoryEffect = Obj(card.transform, "VictoryEffect", x, y, 200, 280, typeof(ParticleSystem));
+                ui.VictoryEffect.SetActive(false);
                 // The merge ends in PlayComplete. The stacking clip has no end event: PlayComplete finishes a merge and
                 // reads the merged card, which a stacked card does not have.
                 AddClip(card.GetComponent<Animation>(), "CardCompounAni", 0.5f, "PlayComplete");
@@ -278,13 +268,12 @@ namespace Poker48Host
             return card;
         }
 
-        private static Animation AddClip(Animation anim, string name, float length, string endEvent)
+        private static void AddClip(Animation anim, string name, float length, string endEvent)
         {
             var clip = new AnimationClip { name = name, length = length };
             if (endEvent != null) clip.AddEvent(new AnimationEvent { functionName = endEvent, time = length, stringParameter = name });
             anim.AddClip(clip, name);
             if (anim.clip == null) anim.clip = clip;
-            return anim;
         }
 
         /// <summary>A new object under parent (a root if null, made inactive until the scene wakes) at a screen position.</summary>

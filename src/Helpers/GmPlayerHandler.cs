@@ -13,10 +13,6 @@ namespace Poker48.Helpers
         [ShellMethod("set-level")]
         public string SetLevel(int level)
         {
-            if (level < 1)
-            {
-                return "level must be at least 1";
-            }
             model.SetLevel(level);
             return Save("level", model.Player.Level);
         }

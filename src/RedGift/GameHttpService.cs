@@ -60,12 +60,7 @@ namespace RedGift
 
         public void SendMessage(BasedProtoMsg message)
         {
-            string type;
-            if (!RequestTypes.TryGetValue(message.GetType(), out type))
-            {
-                Debug.LogWarning("[GameHttpService] no message type for " + message.GetType().Name);
-                return;
-            }
+            var type = RequestTypes[message.GetType()];
             var body = new JsonWriter();
             body.WriteObjectStart();
             body.WritePropertyName("type");
@@ -94,7 +89,7 @@ namespace RedGift
         /// <summary>
         /// Dispatches one reply (JSON text) on the MESSAGE_DISPATCHER dispatcher.
         /// </summary>
-        public void Receive(string json)
+        private void Receive(string json)
         {
             var reply = JsonMapper.ToObject(json);
             var type = (string) reply["type"];
@@ -104,8 +99,7 @@ namespace RedGift
                 Debug.LogFormat("[GameHttpService] reply {0}", json);
                 return;
             }
-            var data = reply.ContainsKey("data") && reply["data"] != null ? reply["data"].ToJson() : "{}";
-            messageDispatcher.Dispatch(type, JsonMapper.ToObject(data, replyType));
+            messageDispatcher.Dispatch(type, JsonMapper.ToObject(reply["data"].ToJson(), replyType));
         }
     }
 }

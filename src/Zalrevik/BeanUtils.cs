@@ -6,13 +6,10 @@ namespace Zalrevik {
     public static class BeanUtils {
         /// <summary>
         /// Copies each key of a JSON object onto the public field or property of the same name
-        /// (any case), converted to its type; arrays and objects go through JsonMapper. With
-        /// ignoreUnknown a key without such a member is skipped, else it throws.
+        /// (any case), converted to its type. With ignoreUnknown a key without such a member is
+        /// skipped, else it throws.
         /// </summary>
         public static void CopyProperties(JsonData source, object target, bool ignoreUnknown) {
-            if (source == null || target == null || !source.IsObject) {
-                return;
-            }
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
             var type = target.GetType();
             foreach (var key in source.Keys) {
@@ -23,10 +20,7 @@ namespace Zalrevik {
                     throw new ArgumentException(string.Format("[BeanUtils] {0} has no member '{1}'", type.Name, key));
                 }
                 var memberType = field != null ? field.FieldType : property.PropertyType;
-                var data = source[key];
-                var value = data != null && (data.IsArray || data.IsObject) && memberType != typeof(string)
-                    ? JsonMapper.ToObject(data.ToJson(), memberType)
-                    : ConvertUtils.ConvertTo(LitJsonUtils.ToPlainValue(data), memberType);
+                var value = ConvertUtils.ConvertTo(LitJsonUtils.ToPlainValue(source[key]), memberType);
                 if (field != null) field.SetValue(target, value);
                 else property.SetValue(target, value);
             }

@@ -4,7 +4,7 @@ using System.Globalization;
 namespace Zalrevik {
     /// <summary>
     /// Converts property values, shell arguments and array elements to the type asked for. Strings
-    /// are read with the invariant culture; enums by name (any case) or number.
+    /// are read with the invariant culture; enums by name (any case) or number, bools also as 0 or 1.
     /// </summary>
     public static class ConvertUtils {
         public static T ConvertTo<T>(object value) {
@@ -21,21 +21,17 @@ namespace Zalrevik {
             if (targetType.IsInstanceOfType(value)) {
                 return value;
             }
-            targetType = Nullable.GetUnderlyingType(targetType) ?? targetType;
             if (targetType == typeof(string)) {
                 return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
             var s = value as string;
             if (targetType.IsEnum) {
-                return s != null ? Enum.Parse(targetType, s.Trim(), true) : Enum.ToObject(targetType, value);
+                return s != null ? Enum.Parse(targetType, s, true) : Enum.ToObject(targetType, value);
             }
-            if (s != null) {
-                s = s.Trim();
-                if (targetType == typeof(bool) && (s == "0" || s == "1")) {
-                    return s == "1";
-                }
+            if (targetType == typeof(bool) && (s == "0" || s == "1")) {
+                return s == "1";
             }
-            return Convert.ChangeType(s ?? value, targetType, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(value, targetType, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,21 +1,13 @@
-using System.Globalization;
 using LitJson;
 
 namespace Zalrevik {
     public static class LitJsonUtils {
         /// <summary>
-        /// Adds the conversions LitJson lacks: numbers written as strings in the data (read into
-        /// number fields) and numbers read into string fields. Registering twice is harmless.
+        /// Both contexts call this first. Every JSON the game reads (the config tables, the save,
+        /// the server's replies) holds each value in the type of its field, so LitJson's own
+        /// importers do and nothing is added.
         /// </summary>
         public static void RegisterCustomImporter() {
-            JsonMapper.RegisterImporter<string, int>(s => ConvertUtils.ConvertTo<int>(s));
-            JsonMapper.RegisterImporter<string, long>(s => ConvertUtils.ConvertTo<long>(s));
-            JsonMapper.RegisterImporter<string, float>(s => ConvertUtils.ConvertTo<float>(s));
-            JsonMapper.RegisterImporter<string, double>(s => ConvertUtils.ConvertTo<double>(s));
-            JsonMapper.RegisterImporter<long, double>(l => l);
-            JsonMapper.RegisterImporter<int, string>(i => i.ToString(CultureInfo.InvariantCulture));
-            JsonMapper.RegisterImporter<long, string>(l => l.ToString(CultureInfo.InvariantCulture));
-            JsonMapper.RegisterImporter<double, string>(d => d.ToString("R", CultureInfo.InvariantCulture));
         }
 
         /// <summary>

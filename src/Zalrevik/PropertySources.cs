@@ -5,7 +5,5 @@ namespace Zalrevik {
     /// The property sources in order of precedence, first one first.
     /// </summary>
     public interface PropertySources : IEnumerable<PropertySource> {
-        bool Contains(string name);
-        PropertySource Get(string name);
     }
 }

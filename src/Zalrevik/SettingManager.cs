@@ -29,7 +29,7 @@ namespace Zalrevik {
 
         /// <summary>
         /// Applies the kept settings at launch. AudioManager may wake after the context starts, so
-        /// the music volume then waits one frame.
+        /// the music volume waits one frame.
         /// </summary>
         [PostConstruct]
         public void Initialize() {
@@ -38,11 +38,7 @@ namespace Zalrevik {
             }
             _musicVolume = LoadVolume(PrefMusic);
             _effectVolume = LoadVolume(PrefEffect);
-            if (AudioManager.Instance != null) {
-                ApplyMusicVolume();
-            } else {
-                AsyncTaskUtils.Invoke(ApplyMusicVolume, 0f);
-            }
+            AsyncTaskUtils.Invoke(ApplyMusicVolume, 0f);
         }
 
         public void SendSettingItems() {
@@ -57,7 +53,7 @@ namespace Zalrevik {
 
         /// <summary>
         /// SettingLocale takes a Locale string and announces it with ApplicationCmd.Setting_LocaleChanged;
-        /// SoundMusic and SoundEffect take a volume, clamped to 0..1. AudioManager plays effects at
+        /// SoundMusic and SoundEffect take a volume in 0..1. AudioManager plays effects at
         /// full volume and has no setting for them, so the effect volume is only kept.
         /// </summary>
         public void SetItemValue(SettingItemType itemType, object value) {
@@ -74,17 +70,11 @@ namespace Zalrevik {
                 case SettingItemType.SoundEffect:
                     _effectVolume = SaveVolume(PrefEffect, value);
                     break;
-                default:
-                    Debug.LogWarning("[Setting] unknown item " + itemType);
-                    break;
             }
         }
 
         private void ApplyMusicVolume() {
-            var audioManager = AudioManager.Instance;
-            if (audioManager != null && audioManager.bgmAudioSource != null) {
-                audioManager.bgmAudioSource.volume = (float) _musicVolume;
-            }
+            AudioManager.Instance.bgmAudioSource.volume = (float) _musicVolume;
         }
 
         private static double LoadVolume(string key) {
@@ -92,7 +82,7 @@ namespace Zalrevik {
         }
 
         private static double SaveVolume(string key, object value) {
-            var volume = System.Math.Max(0, System.Math.Min(1, ConvertUtils.ConvertTo<double>(value)));
+            var volume = ConvertUtils.ConvertTo<double>(value);
             PlayerPrefs.SetString(key, volume.ToString("R", CultureInfo.InvariantCulture));
             return volume;
         }

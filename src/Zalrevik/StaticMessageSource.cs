@@ -22,8 +22,8 @@ namespace Zalrevik {
         /// Null when the locale has no message for the code.
         /// </summary>
         public string GetMessage(string code, string locale) {
-            return code != null && locale != null && _messages.TryGetValue(locale, out var messages)
-                   && messages.TryGetValue(code, out var msg) ? msg : null;
+            return _messages.TryGetValue(locale, out var messages) && messages.TryGetValue(code, out var msg)
+                ? msg : null;
         }
     }
 }

@@ -59,24 +59,22 @@ namespace AnyThinkAds.Api
 
     public class ATRect
     {
-        public int x, y, width, height; public bool usesPixel;
-        public ATRect(int x, int y, int width, int height, bool usesPixel) { this.x = x; this.y = y; this.width = width; this.height = height; this.usesPixel = usesPixel; }
+        public int x, y, width, height;
+        public ATRect(int x, int y, int width, int height, bool usesPixel) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public override string ToString() { return "(" + x + "," + y + " " + width + "x" + height + ")"; }
     }
 
     public class ATSize
     {
-        public int width, height; public bool usesPixel;
-        public ATSize(int width, int height, bool usesPixel) { this.width = width; this.height = height; this.usesPixel = usesPixel; }
+        public ATSize(int width, int height, bool usesPixel) { }
     }
 
     public class ATNativeItemProperty
     {
-        public int x, y, width, height, textSize; public string backgroundColor, textColor;
+        public int x, y, width, height;
         public ATNativeItemProperty(int x, int y, int width, int height, string backgroundColor, string textColor, int textSize)
         {
             this.x = x; this.y = y; this.width = width; this.height = height;
-            this.backgroundColor = backgroundColor; this.textColor = textColor; this.textSize = textSize;
         }
     }
 

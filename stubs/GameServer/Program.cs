@@ -24,7 +24,7 @@ namespace RedGiftServer
         }
 
         /// <summary>Starts serving on a background thread (tests use this in-process).</summary>
-        public static HttpListener Start(GameServer server, string port)
+        public static void Start(GameServer server, string port)
         {
             var prefix = "http://127.0.0.1:" + port + "/";
             var listener = new HttpListener();
@@ -44,14 +44,11 @@ namespace RedGiftServer
                     }
                     string body;
                     using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
-                    // A form-encoded body (Unity's UnityWebRequest.Post(url, string) escapes its data) is unescaped first.
-                    if (!body.TrimStart().StartsWith("{")) body = Uri.UnescapeDataString(body.Replace('+', ' '));
                     string answer;
                     lock (server) answer = server.Handle(body);
                     Send(context, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(answer));
                 }
             }) { IsBackground = true }.Start();
-            return listener;
         }
 
         private static void Send(HttpListenerContext context, string contentType, byte[] reply)

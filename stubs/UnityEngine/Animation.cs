@@ -11,12 +11,6 @@ namespace UnityEngine
         public string functionName;
         public float time;
         public string stringParameter;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
-
-        internal object ArgFor(Type t) => t == typeof(string) ? stringParameter : t == typeof(float) ? floatParameter
-            : t == typeof(int) ? intParameter : t == typeof(AnimationEvent) ? this : (object)objectReferenceParameter;
     }
 
     public sealed class AnimationClip : Object
@@ -29,12 +23,10 @@ namespace UnityEngine
     public sealed class AnimationState
     {
         internal int nextEvent, startFrame;
-        public string name { get; internal set; }
-        public AnimationClip clip { get; internal set; }
+        internal string name;
+        internal AnimationClip clip;
+        internal float time;
         public float speed { get; set; } = 1f;
-        public float time { get; set; }
-        /// <summary>The clip's length, or its last event's time when the clip has no length.</summary>
-        public float length => clip.length > 0 || clip.events.Count == 0 ? clip.length : clip.events[clip.events.Count - 1].time;
     }
 
     public sealed class Animation : Behaviour, IEnumerable
@@ -46,7 +38,6 @@ namespace UnityEngine
 
         /// <summary>The default clip, played by Play().</summary>
         public AnimationClip clip { get; set; }
-        public bool isPlaying => current != null;
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -102,10 +93,10 @@ namespace UnityEngine
             while (current == s && plays == play && s.nextEvent < s.clip.events.Count && s.clip.events[s.nextEvent].time <= s.time + 1e-4f)
             {
                 AnimationEvent ev = s.clip.events[s.nextEvent++];
-                if (!EngineHost.Send(gameObject, ev.functionName, ev))
+                if (!EngineHost.Send(gameObject, ev.functionName, ev.stringParameter))
                     Debug.LogError("'" + name + "' AnimationEvent '" + ev.functionName + "' has no receiver! Are you missing a component?");
             }
-            if (current == s && plays == play && s.time >= s.length) Stop();
+            if (current == s && plays == play && s.time >= s.clip.length) Stop();
         }
     }
 }

@@ -8,16 +8,16 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
         public static bool isPlaying => true;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string identifier => "com.DefaultCompany.Poker48";
         public static string version => "1.0";
         public static string unityVersion => "2019.4.40f1";
@@ -38,7 +38,6 @@ namespace UnityEngine
         {
             platform = RuntimePlatform.LinuxPlayer;
             targetFrameRate = -1;
-            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Screen.width = 1080;
             Screen.height = 1920;
         }

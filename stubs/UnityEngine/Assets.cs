@@ -1,4 +1,4 @@
-// Stand-in for Unity's assets: Sprite, Texture, Texture2D, AudioClip, Mesh, TextAsset and Resources. Art and sound are not
+// Stand-in for Unity's assets: Sprite, Texture2D, AudioClip, Mesh, TextAsset and Resources. Art and sound are not
 // shipped, so Resources.Load gives a blank placeholder named by its path; TextAsset reads Resources/<path>.json or .txt
 // beside the program.
 using System;
@@ -7,23 +7,16 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public int width { get; }
+        public int height { get; }
     }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { texture = texture, name = texture != null ? texture.name : "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture != null ? texture.name : "" };
     }
 
     public sealed class AudioClip : Object { }
@@ -34,7 +27,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public override string ToString() => text;
     }
 
     public static class Resources
@@ -54,8 +46,7 @@ namespace UnityEngine
             }
             if (cache.TryGetValue((typeof(T), path), out Object found)) return (T)found;
             Object asset = typeof(T) == typeof(GameObject) ? new GameObject(path, true)
-                : typeof(T).IsAssignableFrom(typeof(Texture2D)) ? new Texture2D(1, 1)
-                : typeof(T) == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1) { name = path }, new Rect(0, 0, 1, 1), Vector2.zero)
+                : typeof(T) == typeof(Texture2D) ? new Texture2D(1, 1)
                 : (Object)Activator.CreateInstance(typeof(T), true);
             asset.name = path;
             cache[(typeof(T), path)] = asset;

@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
-        public float scaleFactor { get; set; } = 1f;
+        public float scaleFactor { get; } = 1f;
     }
 
     public static class RectTransformUtility

@@ -9,39 +9,26 @@ namespace UnityEngine
     {
         [ThreadStatic] internal static GameObject constructingOwner;
         GameObject _gameObject;
-        internal bool awoken, started, enableNotified;
+        internal bool awoken, started;
 
         // AddComponent sets the owner before the constructor runs, so field initialisers may already use gameObject.
         public Component() { _gameObject = constructingOwner; }
 
         public GameObject gameObject { get => _gameObject; internal set => _gameObject = value; }
         public Transform transform => _gameObject.transform;
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
+        public string tag => _gameObject.tag;
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
     {
-        bool _enabled = true;
+        public bool enabled { get; set; } = true;
 
-        public bool enabled
-        {
-            get => _enabled;
-            set
-            {
-                if (_enabled == value) return;
-                _enabled = value;
-                if (value && awoken && gameObject.activeInHierarchy) EngineHost.Activate(this);
-                else if (!value) EngineHost.NotifyDisable(this);
-            }
-        }
-
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -61,8 +48,6 @@ namespace UnityEngine
             EngineHost.Advance(co);
             return co;
         }
-
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
 

@@ -29,7 +29,6 @@ namespace UnityEngine
     {
         volatile bool _done;
         public bool isDone => _done;
-        public float progress => _done ? 1f : 0f;
         internal void Complete() { _done = true; }
     }
 

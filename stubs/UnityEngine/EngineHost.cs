@@ -32,11 +32,6 @@ namespace UnityEngine
         public static void KeyDown(KeyCode key) => Input.keys.Add(key);
         public static void ClickGui(string label) => GUI.pending.Add(label);
 
-        public static void Run(float seconds)
-        {
-            for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-3); n > 0; n--) Step();
-        }
-
         public static void Step()
         {
             frame++;
@@ -52,7 +47,6 @@ namespace UnityEngine
             Each(snap, "Update");
             RunCoroutines();
             foreach (Component c in snap) if (c is Animation a && !a.destroyed && a.isActiveAndEnabled) a.Tick();
-            Each(snap, "LateUpdate");
             GUI.clicks.UnionWith(GUI.pending);
             GUI.pending.Clear();
             Each(snap, "OnGUI");
@@ -75,7 +69,7 @@ namespace UnityEngine
             foreach (Component c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); pendingDestroy.Clear(); routines.Clear(); invokes.Clear();
             frame = 0;
-            Input.mouse = Vector3.zero;
+            Input.mouse = default;
             Input.held = Input.down = Input.up = false;
             Input.keys.Clear();
             GUI.pending.Clear(); GUI.clicks.Clear();
@@ -102,30 +96,19 @@ namespace UnityEngine
 
         internal static void Activate(Component c)
         {
-            if (c.destroyed) return;
-            if (!c.awoken) { c.awoken = true; Message(c, "Awake"); }
-            if (c is Behaviour b && b.enabled && !c.enableNotified && c.gameObject.activeInHierarchy)
-            {
-                c.enableNotified = true;
-                Message(c, "OnEnable");
-            }
+            if (c.destroyed || c.awoken) return;
+            c.awoken = true;
+            Message(c, "Awake");
         }
 
-        internal static void NotifyDisable(Component c)
-        {
-            if (!c.enableNotified) return;
-            c.enableNotified = false;
-            Message(c, "OnDisable");
-        }
-
-        /// <summary>Awake/OnEnable (or OnDisable, stopping coroutines) down the part of the tree whose activeInHierarchy became `active`.</summary>
+        /// <summary>Awake (or, when deactivated, stopping coroutines) down the part of the tree whose activeInHierarchy became `active`.</summary>
         internal static void PropagateActive(GameObject go, bool active)
         {
             foreach (Component c in go.components.ToArray())
             {
                 if (go.activeInHierarchy != active) return;
                 if (active) Activate(c);
-                else { NotifyDisable(c); if (c is MonoBehaviour mb) StopCoroutines(mb); }
+                else if (c is MonoBehaviour mb) StopCoroutines(mb);
             }
             foreach (Transform child in go.transform.children.ToArray())
                 if (child.gameObject.activeSelf && child.gameObject.activeInHierarchy == active) PropagateActive(child.gameObject, active);
@@ -155,7 +138,6 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             if (c.destroyed) return;
-            NotifyDisable(c);
             if (c.awoken) Message(c, "OnDestroy");
             c.destroyed = true;
             components.Remove(c);
@@ -195,7 +177,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>SendMessage: calls the method on every MonoBehaviour of the object; an AnimationEvent is handed on as the parameter the method takes.</summary>
+        /// <summary>SendMessage: calls the method on every MonoBehaviour of the object, with value if the method takes a parameter.</summary>
         internal static bool Send(GameObject go, string name, object value)
         {
             bool any = false;
@@ -203,9 +185,7 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour) || !(FindMethod(c.GetType(), name) is MethodInfo m)) continue;
                 any = true;
-                ParameterInfo[] ps = m.GetParameters();
-                object arg = ps.Length == 0 ? null : value is AnimationEvent ev ? ev.ArgFor(ps[0].ParameterType) : value;
-                Call(c, m, ps.Length == 0 ? null : new[] { arg });
+                Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             return any;
         }

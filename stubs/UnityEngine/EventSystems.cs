@@ -3,16 +3,15 @@
 // raycasting, so the pointer is never reported over a UI object.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler { void OnDeselect(BaseEventData eventData); }
 
     public class BaseEventData { }
 
     public class EventSystem : MonoBehaviour
     {
         private static EventSystem s_Current;
-        public static EventSystem current { get { return s_Current != null ? s_Current : null; } set { s_Current = value; } }
+        public static EventSystem current { get { return s_Current != null ? s_Current : null; } }
 
         void Awake() { if (s_Current == null) s_Current = this; }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners, called in the
-// order they were added (a listener added or removed during Invoke takes effect from the next Invoke).
+// order they were added (a listener added during Invoke takes effect from the next Invoke).
 using System;
 using System.Collections.Generic;
 
@@ -12,15 +12,12 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
         internal void Add(Delegate call) { calls.Add(call); }
-        internal void Remove(Delegate call) { calls.RemoveAll(c => c.Equals(call)); }
-        public void RemoveAllListeners() { calls.Clear(); }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
@@ -28,7 +25,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 }

@@ -7,10 +7,8 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfRaw = true, dontDestroyOnLoad, isAsset;
+        internal bool activeSelfRaw = true, isAsset;
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
 
@@ -72,15 +70,13 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            if (!includeInactive && !activeInHierarchy) return default;
+            if (!activeInHierarchy) return default;
             T found = GetComponent<T>();
             if (found != null) return found;
             foreach (Transform child in transform.children)
-                if ((found = child.gameObject.GetComponentInChildren<T>(includeInactive)) != null) return found;
+                if ((found = child.gameObject.GetComponentInChildren<T>()) != null) return found;
             return default;
         }
 

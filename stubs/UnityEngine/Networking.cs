@@ -1,43 +1,34 @@
 // Stand-in for Unity's UnityEngine.Networking (UnityWebRequest): real HTTP requests, to loopback hosts only
 // (127.0.0.0/8, localhost, [::1]) where the stand-in game server answers. A request for any other host fails at once
 // with "Cannot resolve destination host", sends nothing and is logged. A request runs on a background thread; its
-// result (isDone, responseCode, error, downloadHandler) appears on the main thread at the next frame.
+// result (isDone, error, downloadHandler) appears on the main thread at the next frame.
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         public byte[] data { get; internal set; } = new byte[0];
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public void Dispose() { }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
-
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         // No proxy and no redirects: nothing may leave the machine, even at a loopback server's bidding.
         private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false, AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-        private readonly CancellationTokenSource abort = new CancellationTokenSource();
-        private UnityWebRequestAsyncOperation operation;
+        private AsyncOperation operation;
         private byte[] upload;
 
         public string url { get; set; }
         public string method { get; set; } = "GET";
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isDone { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri }; }
 
@@ -51,13 +42,13 @@ namespace UnityEngine.Networking
 
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public AsyncOperation SendWebRequest()
         {
-            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            operation = new AsyncOperation();
             if (!IsLoopback(url))
             {
                 Debug.Log("[UnityWebRequest] " + method + " no network: " + url);
-                Finish(0, null, "Cannot resolve destination host");
+                Finish(null, "Cannot resolve destination host");
                 return operation;
             }
             var message = new HttpRequestMessage(new HttpMethod(method), url);
@@ -68,31 +59,27 @@ namespace UnityEngine.Networking
             {
                 try
                 {
-                    using (var response = client.Send(message, abort.Token))
+                    using (var response = client.Send(message))
                     {
                         byte[] body = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                         int code = (int)response.StatusCode;
                         string status = code >= 400 ? "HTTP/1.1 " + code + " " + response.ReasonPhrase : null;
-                        return () => Finish(code, body, status);
+                        return () => Finish(body, status);
                     }
                 }
                 catch (Exception e)
                 {
-                    string status = abort.IsCancellationRequested ? "Request aborted"
-                        : e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host";
-                    return () => Finish(0, null, status);
+                    string status = e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host";
+                    return () => Finish(null, status);
                 }
             });
             return operation;
         }
 
-        public void Dispose() { abort.Cancel(); }
-
-        private void Finish(long code, byte[] body, string status)
+        private void Finish(byte[] body, string status)
         {
-            responseCode = code;
             error = status;
-            if (downloadHandler != null) downloadHandler.data = body ?? new byte[0];
+            downloadHandler.data = body ?? new byte[0];
             isDone = true;
             operation.Complete();
         }

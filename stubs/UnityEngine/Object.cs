@@ -39,36 +39,26 @@ namespace UnityEngine
             EngineHost.pendingDestroy.Add(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.dontDestroyOnLoad = true;
-        }
+        /// <summary>Nothing to do: the stand-in runs one scene and loads no other.</summary>
+        public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            Transform t = TransformOf(original);
-            return Clone(original, null, false, t != null ? t.position : Vector3.zero, t != null ? t.rotation : Quaternion.identity);
+            Transform t = (original as GameObject)?.transform ?? (original as Component)?.transform;
+            return Clone(original, null, false, t != null ? t.position : default);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => Clone(original, null, false, position, rotation);
+            => Clone(original, null, false, position);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => Clone(original, parent, true, default, Quaternion.identity);
+            => Clone(original, parent, true, default);
 
-        static Transform TransformOf(Object o) => (o as GameObject)?.transform ?? (o as Component)?.transform;
-
-        static T Clone<T>(T original, Transform parent, bool keepLocal, Vector3 position, Quaternion rotation) where T : Object
+        // Copies a GameObject, or a component with its GameObject (the callers instantiate nothing else).
+        static T Clone<T>(T original, Transform parent, bool keepLocal, Vector3 position) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(src, map);
             root.name = src.name + "(Clone)";
@@ -77,7 +67,7 @@ namespace UnityEngine
             Transform rt = root.transform;
             if (parent != null) rt.SetParent(parent, false);
             if (keepLocal) rt.localPosition = src.transform.localPosition;
-            else { rt.position = position; rt.rotation = rotation; }
+            else rt.position = position;
             root.activeSelfRaw = src.activeSelf;
             if (root.activeInHierarchy) EngineHost.PropagateActive(root, true);
             return (T)map[original];

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics queries: Collider2D, BoxCollider2D (box = transform.position + offset ± size/2),
+// Stand-in for Unity's 2D physics queries: Collider2D, BoxCollider2D (box = transform.position ± size/2),
 // Physics2D.Raycast as a point test, OverlapCollider, ContactFilter2D, RaycastHit2D, Collision2D. No simulation runs.
 using System.Collections.Generic;
 using System.Linq;
@@ -7,22 +7,19 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
-        public Vector2 offset;
-
-        internal virtual Rect box => new Rect((Vector2)transform.position + offset, Vector2.zero);
+        internal virtual Rect box => new Rect((Vector2)transform.position, Vector2.zero);
 
         internal bool live => !destroyed && isActiveAndEnabled;
 
         /// <summary>Fills results with the other enabled colliders on active objects whose boxes overlap this one, the largest
-        /// overlap first (ties: the one created last); triggers only when the filter uses them. Returns the count.</summary>
+        /// overlap first (ties: the one created last). Returns the count.</summary>
         public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results)
         {
             Rect me = box;
             var hits = new List<(Collider2D c, float area)>();
             foreach (Collider2D c in Physics2D.All())
             {
-                if (c == this || c.isTrigger && !contactFilter.useTriggers) continue;
+                if (c == this) continue;
                 Rect o = c.box;
                 float w = Mathf.Min(me.x + me.width, o.x + o.width) - System.Math.Max(me.x, o.x);
                 float h = Mathf.Min(me.y + me.height, o.y + o.height) - System.Math.Max(me.y, o.y);
@@ -43,7 +40,7 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1, 1);
 
-        internal override Rect box => new Rect((Vector2)transform.position + offset - size / 2, size);
+        internal override Rect box => new Rect((Vector2)transform.position - size / 2, size);
     }
 
     public struct ContactFilter2D

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: int, float and string values kept in one JSON file,
+// Stand-in for UnityEngine.PlayerPrefs: int and string values kept in one JSON file,
 // <Application.persistentDataPath>/playerprefs.json, written on every change and read again by EngineHost.Reset().
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -43,25 +42,17 @@ namespace UnityEngine
 
         static void Set<T>(Dictionary<string, T> target, string key, T value)
         {
-            Remove(key);
+            Data.ints.Remove(key);
+            Data.strings.Remove(key);
             target[key] = value;
             Save();
         }
 
         public static void SetInt(string key, int value) => Set(Data.ints, key, value);
-        public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
         public static void SetString(string key, string value) => Set(Data.strings, key, value);
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-
-        static bool Remove(string key) => Data.ints.Remove(key) | Data.floats.Remove(key) | Data.strings.Remove(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Remove(key)) Save();
-        }
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static void DeleteAll()
         {

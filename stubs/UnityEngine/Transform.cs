@@ -1,18 +1,16 @@
 // Stand-in for UnityEngine.Transform and RectTransform: the object hierarchy and positions
-// (world position = parent's position + localPosition; scale and rotation are kept but do not compose).
+// (world position = parent's position + localPosition; scale is kept but does not compose).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] Transform _parent;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         Vector3 _localPosition;
         Vector3 _localScale = Vector3.one;
-        Quaternion _rotation = Quaternion.identity;
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Vector3 position
@@ -21,12 +19,10 @@ namespace UnityEngine
             set => _localPosition = _parent == null ? value : value - _parent.position;
         }
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
-        public Quaternion rotation { get => _rotation; set => _rotation = value; }
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -60,7 +56,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Every GameObject's transform. Anchors and pivot are kept; anchoredPosition is localPosition's x and y.</summary>
+    /// <summary>Every GameObject's transform. Anchors and pivot are kept; the anchored position is localPosition's x and y.</summary>
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta;
@@ -68,13 +64,8 @@ namespace UnityEngine
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-        public Vector2 offsetMin => anchoredPosition - sizeDelta * pivot;
-        public Vector2 offsetMax => anchoredPosition + sizeDelta * (Vector2.one - pivot);
+        public Vector2 offsetMin => (Vector2)localPosition - sizeDelta * pivot;
+        public Vector2 offsetMax => (Vector2)localPosition + sizeDelta * (Vector2.one - pivot);
 
         public Rect rect
         {

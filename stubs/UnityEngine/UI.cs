@@ -52,26 +52,23 @@ namespace UnityEngine.UI
             }
         }
 
-        // Unity's rule: in a group that does not allow switching off, the last toggle on stays on.
+        // Unity's rule: in a group that does not allow switching off (as none here does), the last toggle on stays on.
         public bool isOn
         {
             get { return m_IsOn; }
             set
             {
                 if (m_IsOn == value) return;
-                if (!value && m_Group != null && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this)) return;
+                if (!value && m_Group != null && !m_Group.AnyOtherOn(this)) return;
                 m_IsOn = value;
                 if (value && m_Group != null) m_Group.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
             }
         }
-
-        void Awake() { if (m_Group != null) m_Group.Register(this); }
     }
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff { get; set; }
         internal List<Toggle> Members { get { return PerInstance<List<Toggle>>.Of(this); } }
 
         internal void Register(Toggle toggle)
@@ -91,15 +88,14 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
     }
 
     public class CanvasScaler : MonoBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight }
         public ScaleMode uiScaleMode { get; set; }
         public ScreenMatchMode screenMatchMode { get; set; }
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);

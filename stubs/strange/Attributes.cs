@@ -8,7 +8,7 @@ public class Inject : Attribute
 {
     public Inject() { }
     public Inject(object name) { this.name = name; }
-    public object name { get; set; }
+    public object name { get; }
 }
 
 /// <summary>Marks a method the injector calls once the properties are filled.</summary>

@@ -5,31 +5,22 @@ using System.Collections.Generic;
 using strange.extensions.command.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.dispatcher.eventdispatcher.impl;
 using strange.extensions.injector.api;
 
 namespace strange.extensions.command.api
 {
-    public enum CommandExceptionType
-    {
-        EXECUTE_OVERRIDE,
-        BAD_CONSTRUCTOR,
-        NULL_BINDING,
-    }
+    /// <summary>The kind of a CommandException: the game's exception names the type, and nothing here raises one.</summary>
+    public enum CommandExceptionType { }
 
     public interface ICommand
     {
         void Execute();
-        void Retain();
-        void Release();
         bool retain { get; }
-        object data { get; set; }
     }
 
     public interface ICommandBinding
     {
-        ICommandBinding To<T>();
-        ICommandBinding To(Type command);
+        ICommandBinding To<T>() where T : ICommand;
         /// <summary>The binding is removed the first time it fires.</summary>
         ICommandBinding Once();
     }
@@ -37,9 +28,6 @@ namespace strange.extensions.command.api
     public interface ICommandBinder
     {
         ICommandBinding Bind(object trigger);
-        void Unbind(object trigger);
-        /// <summary>Runs the commands bound to the trigger, as a dispatch of it on the context dispatcher does.</summary>
-        void ReactTo(object trigger, object data = null);
         /// <summary>Lets go of a command that is not retained (its [Deconstruct] methods run).</summary>
         void ReleaseCommand(ICommand command);
     }
@@ -52,10 +40,6 @@ namespace strange.extensions.command.impl
         [Inject]
         public ICommandBinder commandBinder { get; set; }
 
-        [Inject]
-        public IInjectionBinder injectionBinder { get; set; }
-
-        public object data { get; set; }
         public bool retain { get; private set; }
         internal bool released;
 
@@ -79,21 +63,14 @@ namespace strange.extensions.command.impl
         internal readonly List<Type> commands = new List<Type>();
         internal bool once;
 
-        public ICommandBinding To<T>() { return To(typeof(T)); }
-
-        public ICommandBinding To(Type command)
-        {
-            if (!typeof(ICommand).IsAssignableFrom(command)) throw new ArgumentException(command + " is not a Command");
-            commands.Add(command);
-            return this;
-        }
+        public ICommandBinding To<T>() where T : ICommand { commands.Add(typeof(T)); return this; }
 
         public ICommandBinding Once() { once = true; return this; }
     }
 
     /// <summary>
-    /// Trigger key to commands. When the key fires each command is built, given the triggering IEvent (the [Inject] IEvent
-    /// property and data), injected, executed, then released unless it called Retain.
+    /// Trigger key to commands. When the key fires each command is built, given the triggering IEvent (its [Inject] IEvent
+    /// property), injected, executed, then released unless it called Retain.
     /// </summary>
     public class CommandBinder : ICommandBinder, ITriggerable
     {
@@ -110,25 +87,15 @@ namespace strange.extensions.command.impl
             return binding;
         }
 
-        public void Unbind(object trigger) { bindings.Remove(trigger); }
-
-        public bool Trigger(object key, object data)
-        {
-            ReactTo(key, data);
-            return true;
-        }
-
-        public void ReactTo(object trigger, object data = null)
+        public void Trigger(object key, IEvent evt)
         {
             CommandBinding binding;
-            if (!bindings.TryGetValue(trigger, out binding)) return;
-            if (binding.once) bindings.Remove(trigger);
-            var evt = data as IEvent ?? new TmEvent(trigger, null, data);
+            if (!bindings.TryGetValue(key, out binding)) return;
+            if (binding.once) bindings.Remove(key);
             foreach (var type in binding.commands.ToArray())
             {
                 var injector = injectionBinder.injector;
                 var command = (ICommand)injector.Inject(injector.Instantiate(type), typeof(IEvent), evt);
-                command.data = evt;
                 command.Execute();
                 if (command.retain) retained.Add(command);
                 else ReleaseCommand(command);

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
-using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
-using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
@@ -18,7 +16,6 @@ namespace strange.extensions.context.api
     /// <summary>Names of the context's own bindings (enum members, so they can be [Inject] arguments).</summary>
     public enum ContextKeys
     {
-        CONTEXT,
         CONTEXT_VIEW,
         CONTEXT_DISPATCHER,
     }
@@ -28,33 +25,24 @@ namespace strange.extensions.context.api
         START,
     }
 
-    [Flags]
+    /// <summary>How a context starts: the game's contexts all start as they are built.</summary>
     public enum ContextStartupFlags
     {
         AUTOMATIC = 0,
-        MANUAL_MAPPING = 1,   // the constructor does not call Start
-        MANUAL_LAUNCH = 2,    // Start does not call Launch (no START event)
     }
 
     public interface IContext
     {
-        IContext Start();
-        void Launch();
         void OnRemove();
         void AddView(object view);
         void RemoveView(object view);
-        void EnableView(object view);
-        void DisableView(object view);
-        object GetContextView();
-        object GetComponent<T>();
-        object GetComponent<T>(object name);
     }
 }
 
 namespace strange.extensions.context.impl
 {
     /// <summary>
-    /// The base context: built with its view, it adds its core components, then (Start) maps the bindings, runs
+    /// The base context: built with its view, it adds its core components, then maps the bindings, runs
     /// postBindings and launches. The first context made is Context.firstContext.
     /// </summary>
     public class Context : IContext
@@ -65,33 +53,17 @@ namespace strange.extensions.context.impl
 
         internal MonoBehaviour view;
         internal bool ready;
-        readonly ContextStartupFlags flags;
 
-        public Context(object view) : this(view, ContextStartupFlags.AUTOMATIC) { }
-
-        public Context(object view, ContextStartupFlags flags)
+        public Context(MonoBehaviour view)
         {
             if (firstContext == null) firstContext = this;
             contexts.Add(this);
-            this.flags = flags;
-            this.view = view as MonoBehaviour;
-            contextView = this.view != null ? this.view.gameObject : view;
+            this.view = view;
             addCoreComponents();
-            if ((flags & ContextStartupFlags.MANUAL_MAPPING) == 0) Start();
-        }
-
-        /// <summary>The view's GameObject.</summary>
-        public object contextView { get; set; }
-
-        public object GetContextView() { return contextView; }
-
-        public virtual IContext Start()
-        {
             mapBindings();
             postBindings();
             if (!ready) RegisterWaitingViews();
-            if ((flags & ContextStartupFlags.MANUAL_LAUNCH) == 0) Launch();
-            return this;
+            Launch();
         }
 
         public virtual void Launch() { }
@@ -103,10 +75,6 @@ namespace strange.extensions.context.impl
 
         public virtual void AddView(object view) { }
         public virtual void RemoveView(object view) { }
-        public virtual void EnableView(object view) { }
-        public virtual void DisableView(object view) { }
-        public virtual object GetComponent<T>() { return GetComponent<T>(null); }
-        public virtual object GetComponent<T>(object name) { return null; }
 
         /// <summary>The context goes away (its ContextView is destroyed).</summary>
         public virtual void OnRemove()
@@ -164,16 +132,10 @@ namespace strange.extensions.context.impl
     /// <summary>A context with an injection binder; what it lacks is looked up in the first context's binder.</summary>
     public class CrossContext : Context
     {
-        ICrossContextInjectionBinder binder;
+        public CrossContext(MonoBehaviour view) : base(view) { }
 
-        public CrossContext(object view) : base(view) { }
-        public CrossContext(object view, ContextStartupFlags flags) : base(view, flags) { }
-
-        public ICrossContextInjectionBinder injectionBinder
-        {
-            get { return binder ?? (binder = new CrossContextInjectionBinder()); }
-            set { binder = value; }
-        }
+        // Set before the base constructor runs, which builds the context through the virtual methods below.
+        public CrossContextInjectionBinder injectionBinder { get; } = new CrossContextInjectionBinder();
 
         protected override void addCoreComponents()
         {
@@ -182,49 +144,39 @@ namespace strange.extensions.context.impl
             if (first != null && first != this) injectionBinder.CrossContextBinder = first.injectionBinder;
         }
 
-        public override object GetComponent<T>(object name)
-        {
-            return injectionBinder.GetBinding<T>(name) != null ? injectionBinder.GetInstance<T>(name) : null;
-        }
-
         public override void OnRemove()
         {
             base.OnRemove();
-            var own = injectionBinder as InjectionBinder;
-            if (own != null) own.DeconstructSingletons();
+            injectionBinder.DeconstructSingletons();
         }
     }
 
     /// <summary>
-    /// The context the game builds on: binds its binders, the context dispatcher (ContextKeys.CONTEXT_DISPATCHER, which also
-    /// triggers the commands), a new EventDispatcher for each unnamed IEventDispatcher (a view's own) and the view's GameObject
-    /// (ContextKeys.CONTEXT_VIEW); Launch dispatches ContextEvent.START.
+    /// The context the game builds on: binds the command binder (for commands to release themselves), the context dispatcher
+    /// (ContextKeys.CONTEXT_DISPATCHER, which also triggers the commands), a new EventDispatcher for each unnamed
+    /// IEventDispatcher (a view's own) and the view's GameObject (ContextKeys.CONTEXT_VIEW); Launch dispatches ContextEvent.START.
     /// </summary>
     public class MVCSContext : CrossContext
     {
         public MVCSContext(MonoBehaviour view) : base(view) { }
-        public MVCSContext(MonoBehaviour view, ContextStartupFlags flags) : base(view, flags) { }
+        public MVCSContext(MonoBehaviour view, ContextStartupFlags flags) : base(view) { }
 
-        public ICommandBinder commandBinder { get; set; }
-        public IMediationBinder mediationBinder { get; set; }
-        public IEventDispatcher dispatcher { get; set; }
+        public ICommandBinder commandBinder { get; private set; }
+        public IMediationBinder mediationBinder { get; private set; }
+        public IEventDispatcher dispatcher { get; private set; }
 
         protected override void addCoreComponents()
         {
             base.addCoreComponents();
             var binder = injectionBinder;
-            binder.Bind<IInjectionBinder>().ToValue(binder).ToInject(false);
-            binder.Bind<ICrossContextInjectionBinder>().ToValue(binder).ToInject(false);
-            binder.Bind<IContext>().ToValue(this).ToName(ContextKeys.CONTEXT).ToInject(false);
-            binder.Bind<ICommandBinder>().ToValue(commandBinder = new CommandBinder(binder)).ToInject(false);
-            binder.Bind<IMediationBinder>().ToValue(mediationBinder = new MediationBinder(binder)).ToInject(false);
+            var commands = new CommandBinder(binder);
+            binder.Bind<ICommandBinder>().ToValue(commandBinder = commands);
+            mediationBinder = new MediationBinder(binder);
             binder.Bind<IEventDispatcher>().To<EventDispatcher>();
             binder.Bind<IEventDispatcher>().To<EventDispatcher>().ToSingleton().ToName(ContextKeys.CONTEXT_DISPATCHER);
-            var gameObject = contextView as GameObject;
-            if (gameObject != null) binder.Bind<GameObject>().ToValue(gameObject).ToName(ContextKeys.CONTEXT_VIEW).ToInject(false);
+            binder.Bind<GameObject>().ToValue(view.gameObject).ToName(ContextKeys.CONTEXT_VIEW);
             dispatcher = binder.GetInstance<IEventDispatcher>(ContextKeys.CONTEXT_DISPATCHER);
-            var triggers = dispatcher as ITriggerProvider;
-            if (triggers != null) triggers.AddTriggerable((ITriggerable)commandBinder);
+            ((EventDispatcher)dispatcher).AddTriggerable(commands);
         }
 
         public override void Launch() { dispatcher.Dispatch(ContextEvent.START); }
@@ -237,9 +189,7 @@ namespace strange.extensions.context.impl
             mediationBinder.Trigger(MediationEvent.AWAKE, mediated);
         }
 
-        public override void RemoveView(object view) { mediationBinder.Trigger(MediationEvent.DESTROYED, (IView)view); }
-        public override void EnableView(object view) { mediationBinder.Trigger(MediationEvent.ENABLED, (IView)view); }
-        public override void DisableView(object view) { mediationBinder.Trigger(MediationEvent.DISABLED, (IView)view); }
+        public override void RemoveView(object view) { mediationBinder.Trigger(MediationEvent.DESTROYED, (View)view); }
     }
 
     /// <summary>The MonoBehaviour that holds a context (its subclass builds the context in Awake); destroying it removes the context.</summary>

@@ -6,22 +6,10 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 
 namespace strange.extensions.dispatcher.api
 {
-    public interface IDispatcher
-    {
-        void Dispatch(object eventType);
-        void Dispatch(object eventType, object data);
-    }
-
     /// <summary>Told of every event a dispatcher sends, before its listeners (the command binder of a context).</summary>
     public interface ITriggerable
     {
-        bool Trigger(object key, object data);
-    }
-
-    public interface ITriggerProvider
-    {
-        void AddTriggerable(ITriggerable target);
-        void RemoveTriggerable(ITriggerable target);
+        void Trigger(object key, IEvent evt);
     }
 }
 
@@ -32,19 +20,16 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
 
     public interface IEvent
     {
-        object type { get; set; }
-        IEventDispatcher target { get; set; }
-        object data { get; set; }
+        object data { get; }
     }
 
-    public interface IEventDispatcher : IDispatcher
+    public interface IEventDispatcher
     {
+        void Dispatch(object eventType);
+        void Dispatch(object eventType, object data);
         void AddListener(object evt, EventCallback callback);
         void AddListener(object evt, EmptyCallback callback);
         void RemoveListener(object evt, EventCallback callback);
-        void RemoveListener(object evt, EmptyCallback callback);
-        bool HasListener(object evt, EventCallback callback);
-        bool HasListener(object evt, EmptyCallback callback);
     }
 }
 
@@ -52,36 +37,30 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 {
     public class TmEvent : IEvent
     {
-        public TmEvent(object type, IEventDispatcher target, object data)
-        {
-            this.type = type;
-            this.target = target;
-            this.data = data;
-        }
+        public TmEvent(object data) { this.data = data; }
 
-        public object type { get; set; }
-        public IEventDispatcher target { get; set; }
-        public object data { get; set; }
+        public object data { get; }
     }
 
     /// <summary>
     /// Listeners per event key, called in the order they were added (each callback once). A dispatch first tells the
     /// triggerables (so the context dispatcher runs the commands bound to the key), then the listeners.
     /// </summary>
-    public class EventDispatcher : IEventDispatcher, ITriggerProvider
+    public class EventDispatcher : IEventDispatcher
     {
         readonly Dictionary<object, List<Delegate>> listeners = new Dictionary<object, List<Delegate>>();
         readonly List<ITriggerable> triggerables = new List<ITriggerable>();
 
-        public void AddTriggerable(ITriggerable target) { if (!triggerables.Contains(target)) triggerables.Add(target); }
-        public void RemoveTriggerable(ITriggerable target) { triggerables.Remove(target); }
+        internal void AddTriggerable(ITriggerable target) { triggerables.Add(target); }
 
         public void AddListener(object evt, EventCallback callback) { Add(evt, callback); }
         public void AddListener(object evt, EmptyCallback callback) { Add(evt, callback); }
-        public void RemoveListener(object evt, EventCallback callback) { Remove(evt, callback); }
-        public void RemoveListener(object evt, EmptyCallback callback) { Remove(evt, callback); }
-        public bool HasListener(object evt, EventCallback callback) { return Has(evt, callback); }
-        public bool HasListener(object evt, EmptyCallback callback) { return Has(evt, callback); }
+
+        public void RemoveListener(object evt, EventCallback callback)
+        {
+            List<Delegate> list;
+            if (listeners.TryGetValue(evt, out list)) list.Remove(callback);
+        }
 
         void Add(object evt, Delegate callback)
         {
@@ -91,25 +70,13 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
             if (!list.Contains(callback)) list.Add(callback);
         }
 
-        void Remove(object evt, Delegate callback)
-        {
-            List<Delegate> list;
-            if (listeners.TryGetValue(evt, out list)) list.Remove(callback);
-        }
-
-        bool Has(object evt, Delegate callback)
-        {
-            List<Delegate> list;
-            return listeners.TryGetValue(evt, out list) && list.Contains(callback);
-        }
-
         public void Dispatch(object eventType) { Dispatch(eventType, null); }
 
-        /// <summary>Data that is already an IEvent is handed on as it is; anything else is wrapped in one.</summary>
+        /// <summary>The data goes to the triggerables and listeners wrapped in an IEvent.</summary>
         public void Dispatch(object eventType, object data)
         {
             if (eventType == null) throw new ArgumentNullException(nameof(eventType));
-            IEvent evt = data as IEvent ?? new TmEvent(eventType, this, data);
+            IEvent evt = new TmEvent(data);
             foreach (var trigger in triggerables.ToArray()) trigger.Trigger(eventType, evt);
             List<Delegate> list;
             if (!listeners.TryGetValue(eventType, out list)) return;

@@ -13,7 +13,7 @@ namespace strange.extensions.injector.api
         object Inject(object target);
         /// <summary>As Inject(target), except that properties of exactly extraType get extra (the triggering event, the mediated view).</summary>
         object Inject(object target, Type extraType, object extra);
-        /// <summary>A new instance of the type, built with its shortest public constructor (arguments from the bindings), not yet injected.</summary>
+        /// <summary>A new instance of the type, built with its parameterless constructor, not yet injected.</summary>
         object Instantiate(Type type);
         /// <summary>Calls the target's [Deconstruct] methods.</summary>
         void Uninject(object target);
@@ -22,32 +22,19 @@ namespace strange.extensions.injector.api
     public interface IInjectionBinding
     {
         IInjectionBinding To<T>();
-        IInjectionBinding To(Type type);
         IInjectionBinding ToSingleton();
         IInjectionBinding ToValue(object value);
         IInjectionBinding ToName(object name);
-        IInjectionBinding ToInject(bool value);
     }
 
     public interface IInjectionBinder
     {
         IInjector injector { get; }
         IInjectionBinding Bind<T>();
-        IInjectionBinding Bind(Type key);
-        IInjectionBinding GetBinding<T>(object name = null);
         IInjectionBinding GetBinding(Type key, object name = null);
-        void Unbind<T>(object name = null);
-        void Unbind(Type key, object name = null);
         T GetInstance<T>();
         T GetInstance<T>(object name);
-        object GetInstance(Type key);
         object GetInstance(Type key, object name);
-    }
-
-    /// <summary>A context's binder; what it lacks is looked up in CrossContextBinder (the first context's binder).</summary>
-    public interface ICrossContextInjectionBinder : IInjectionBinder
-    {
-        IInjectionBinder CrossContextBinder { get; set; }
     }
 }
 
@@ -60,7 +47,7 @@ namespace strange.extensions.injector.impl
 
     /// <summary>
     /// Key type to the type built (itself unless To), a new one per request unless ToSingleton (one, built lazily) or
-    /// ToValue (that object, injected when first handed out unless ToInject(false)); ToName files it under a name.
+    /// ToValue (that object, injected when first handed out); ToName files it under a name.
     /// </summary>
     public class InjectionBinding : IInjectionBinding
     {
@@ -70,7 +57,7 @@ namespace strange.extensions.injector.impl
         internal InjectionBinding shadowed;   // the unnamed binding this one displaced until it is given a name
         Type concrete;
         object value;
-        bool hasValue, singleton, created, injected, toInject = true;
+        bool hasValue, singleton, created, injected;
 
         public InjectionBinding(InjectionBinder binder, Type key)
         {
@@ -78,12 +65,10 @@ namespace strange.extensions.injector.impl
             this.key = concrete = key;
         }
 
-        public IInjectionBinding To<T>() { return To(typeof(T)); }
-
-        public IInjectionBinding To(Type type)
+        public IInjectionBinding To<T>()
         {
-            if (!key.IsAssignableFrom(type)) throw new InjectionException("cannot bind " + key + " to " + type + ": not assignable");
-            concrete = type;
+            if (!key.IsAssignableFrom(typeof(T))) throw new InjectionException("cannot bind " + key + " to " + typeof(T) + ": not assignable");
+            concrete = typeof(T);
             return this;
         }
 
@@ -98,7 +83,6 @@ namespace strange.extensions.injector.impl
         }
 
         public IInjectionBinding ToName(object n) { binder.Rename(this, n); return this; }
-        public IInjectionBinding ToInject(bool v) { toInject = v; return this; }
 
         internal object Provide()
         {
@@ -109,7 +93,7 @@ namespace strange.extensions.injector.impl
                 value = binder.injector.Instantiate(concrete);
                 hasValue = created = true;
             }
-            if (toInject && !injected && value != null)
+            if (!injected && value != null)
             {
                 injected = true;
                 binder.injector.Inject(value);
@@ -134,12 +118,10 @@ namespace strange.extensions.injector.impl
 
         public IInjector injector { get; private set; }
 
-        public IInjectionBinding Bind<T>() { return Bind(typeof(T)); }
-
-        public IInjectionBinding Bind(Type key)
+        public IInjectionBinding Bind<T>()
         {
-            var binding = new InjectionBinding(this, key);
-            var named = Slot(key);
+            var binding = new InjectionBinding(this, typeof(T));
+            var named = Slot(typeof(T));
             named.TryGetValue(NoName, out binding.shadowed);
             named[NoName] = binding;
             return binding;
@@ -167,8 +149,6 @@ namespace strange.extensions.injector.impl
             return named;
         }
 
-        public IInjectionBinding GetBinding<T>(object name = null) { return GetBinding(typeof(T), name); }
-
         public virtual IInjectionBinding GetBinding(Type key, object name = null)
         {
             Dictionary<object, InjectionBinding> named;
@@ -176,17 +156,8 @@ namespace strange.extensions.injector.impl
             return bindings.TryGetValue(key, out named) && named.TryGetValue(name ?? NoName, out binding) ? binding : null;
         }
 
-        public void Unbind<T>(object name = null) { Unbind(typeof(T), name); }
-
-        public void Unbind(Type key, object name = null)
-        {
-            Dictionary<object, InjectionBinding> named;
-            if (bindings.TryGetValue(key, out named)) named.Remove(name ?? NoName);
-        }
-
         public T GetInstance<T>() { return (T)GetInstance(typeof(T), null); }
         public T GetInstance<T>(object name) { return (T)GetInstance(typeof(T), name); }
-        public object GetInstance(Type key) { return GetInstance(key, null); }
 
         public object GetInstance(Type key, object name)
         {
@@ -204,9 +175,10 @@ namespace strange.extensions.injector.impl
         }
     }
 
-    public class CrossContextInjectionBinder : InjectionBinder, ICrossContextInjectionBinder
+    /// <summary>A context's binder; what it lacks is looked up in CrossContextBinder (the first context's binder).</summary>
+    public class CrossContextInjectionBinder : InjectionBinder
     {
-        public IInjectionBinder CrossContextBinder { get; set; }
+        internal IInjectionBinder CrossContextBinder { get; set; }
 
         public override IInjectionBinding GetBinding(Type key, object name = null)
         {
@@ -232,10 +204,7 @@ namespace strange.extensions.injector.impl
         public object Instantiate(Type type)
         {
             if (type.IsAbstract || type.IsInterface) throw new InjectionException("cannot instantiate " + type.FullName + " (abstract); bind it To a concrete type");
-            var ctor = type.GetConstructors().OrderBy(c => c.GetParameters().Length).FirstOrDefault();
-            if (ctor == null) return Activator.CreateInstance(type, true);
-            var args = ctor.GetParameters().Select(p => binder.GetInstance(p.ParameterType)).ToArray();
-            return ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, args, null);
+            return Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         public object Inject(object target) { return Inject(target, null, null); }

@@ -15,28 +15,17 @@ namespace strange.extensions.mediation.api
     {
         AWAKE,
         DESTROYED,
-        ENABLED,
-        DISABLED,
-    }
-
-    public interface IView
-    {
-        bool registeredWithContext { get; set; }
-        bool autoRegisterWithContext { get; }
     }
 
     public interface IMediationBinding
     {
-        IMediationBinding To<T>();
-        IMediationBinding To(Type mediator);
+        IMediationBinding To<T>() where T : Mediator;
     }
 
     public interface IMediationBinder
     {
         IMediationBinding Bind<T>();
-        IMediationBinding Bind(Type view);
-        void Unbind<T>();
-        void Trigger(MediationEvent evt, IView view);
+        void Trigger(MediationEvent evt, View view);
     }
 }
 
@@ -45,46 +34,33 @@ namespace strange.extensions.mediation.impl
     /// <summary>
     /// A MonoBehaviour its context mediates. It registers on Awake with the context of the nearest ContextView above it (or
     /// the first context); if that context is not built yet it waits, and the context takes it when its bindings are done
-    /// (Start tries again too). Registering, enabling, disabling and destroying are passed to the context's mediation binder.
+    /// (Start tries again too). Registering and destroying are passed to the context's mediation binder.
     /// </summary>
-    public class View : MonoBehaviour, IView
+    public class View : MonoBehaviour
     {
         [NonSerialized] internal IContext viewContext;
         [NonSerialized] internal List<Mediator> mediators = new List<Mediator>();
-
-        [field: NonSerialized]
-        public bool registeredWithContext { get; set; }
-
-        public virtual bool autoRegisterWithContext { get { return true; } }
+        [NonSerialized] internal bool registeredWithContext;
 
         protected virtual void Awake()
         {
-            if (autoRegisterWithContext && !registeredWithContext && !Context.RegisterView(this)) Context.WaitForContext(this);
+            if (!registeredWithContext && !Context.RegisterView(this)) Context.WaitForContext(this);
         }
 
         protected virtual void Start()
         {
-            if (autoRegisterWithContext && !registeredWithContext) Context.RegisterView(this);
+            if (!registeredWithContext) Context.RegisterView(this);
         }
 
-        protected virtual void OnEnable() { if (registeredWithContext) viewContext.EnableView(this); }
-        protected virtual void OnDisable() { if (registeredWithContext) viewContext.DisableView(this); }
         protected virtual void OnDestroy() { if (registeredWithContext) viewContext.RemoveView(this); }
     }
 
     public class Mediator : MonoBehaviour
     {
-        [Inject(ContextKeys.CONTEXT_VIEW)]
-        public GameObject contextView { get; set; }
-
-        /// <summary>Called before the mediator's properties are injected.</summary>
-        public virtual void PreRegister() { }
         /// <summary>Called once the mediator is injected, with its view in place.</summary>
         public virtual void OnRegister() { }
         /// <summary>Called when the view is destroyed.</summary>
         public virtual void OnRemove() { }
-        public virtual void OnEnabled() { }
-        public virtual void OnDisabled() { }
     }
 
     public class EventMediator : Mediator
@@ -97,12 +73,9 @@ namespace strange.extensions.mediation.impl
     {
         internal readonly List<Type> mediators = new List<Type>();
 
-        public IMediationBinding To<T>() { return To(typeof(T)); }
-
-        public IMediationBinding To(Type mediator)
+        public IMediationBinding To<T>() where T : Mediator
         {
-            if (!typeof(Component).IsAssignableFrom(mediator)) throw new ArgumentException(mediator + " is not a component");
-            if (!mediators.Contains(mediator)) mediators.Add(mediator);
+            if (!mediators.Contains(typeof(T))) mediators.Add(typeof(T));
             return this;
         }
     }
@@ -115,32 +88,22 @@ namespace strange.extensions.mediation.impl
 
         public MediationBinder(IInjectionBinder injectionBinder) { this.injectionBinder = injectionBinder; }
 
-        public IMediationBinding Bind<T>() { return Bind(typeof(T)); }
-
-        public IMediationBinding Bind(Type view)
+        public IMediationBinding Bind<T>()
         {
             MediationBinding binding;
-            if (!bindings.TryGetValue(view, out binding)) bindings[view] = binding = new MediationBinding();
+            if (!bindings.TryGetValue(typeof(T), out binding)) bindings[typeof(T)] = binding = new MediationBinding();
             return binding;
         }
 
-        public void Unbind<T>() { bindings.Remove(typeof(T)); }
-
-        public void Trigger(MediationEvent evt, IView view)
+        public void Trigger(MediationEvent evt, View view)
         {
-            var mono = (View)view;
             if (evt == MediationEvent.AWAKE)
             {
-                Mediate(mono);
+                Mediate(view);
                 return;
             }
-            foreach (var mediator in mono.mediators.ToArray())
-            {
-                if (evt == MediationEvent.DESTROYED) mediator.OnRemove();
-                else if (evt == MediationEvent.ENABLED) mediator.OnEnabled();
-                else mediator.OnDisabled();
-            }
-            if (evt == MediationEvent.DESTROYED) mono.mediators.Clear();
+            foreach (var mediator in view.mediators.ToArray()) mediator.OnRemove();
+            view.mediators.Clear();
         }
 
         /// <summary>
@@ -155,11 +118,8 @@ namespace strange.extensions.mediation.impl
             if (!bindings.TryGetValue(view.GetType(), out binding)) return;
             foreach (var type in binding.mediators)
             {
-                var component = view.GetComponent(type) ?? view.gameObject.AddComponent(type);
-                var mediator = component as Mediator;
-                if (mediator != null) mediator.PreRegister();
-                injector.Inject(component, view.GetType(), view);
-                if (mediator == null) continue;
+                var mediator = (Mediator)(view.GetComponent(type) ?? view.gameObject.AddComponent(type));
+                injector.Inject(mediator, view.GetType(), view);
                 view.mediators.Add(mediator);
                 mediator.OnRegister();
             }

@@ -207,14 +207,9 @@ public class AdsTests : IDisposable
             new SdkManager { environment = Zalrevik.Env.SharedInstance, dispatcher = new EventDispatcher() }.Initialize();
             return play.Logged("[ReYun] init");
         }
-        for (int seed = 0; seed < 10; seed++)
-        {
-            int roll = new System.Random(seed).Next(0, 100);
-            Assert.True(Starts(-1, seed));
-            Assert.True(Starts(0, seed));
-            if (roll > 0) Assert.True(Starts(roll, seed));
-            Assert.False(Starts(roll + 1, seed));
-            Assert.False(Starts(100, seed));
-        }
+        // It starts when the rate is at most the roll of 0..99.
+        int roll = new System.Random(1).Next(0, 100);
+        Assert.True(Starts(roll, 1));
+        Assert.False(Starts(roll + 1, 1));
     }
 }

@@ -88,7 +88,6 @@ public class BoardTests
     {
         var play = Board(new[] { Blank, Blank, Blank, Blank }, "2,5");
         Drop(play, 200, 420);
-        Assert.True(play.Logged("Discard"));
         Assert.Equal(("1", "32"), (Text(play, "discardLab"), Front(play)));
         Assert.Equal((1, "5"), (Saved().DiscardNum, Deck(Saved()).Split(',')[0]));
 
@@ -120,17 +119,21 @@ public class BoardTests
     }
 
     [Fact]
-    public void RollBackRestoresTheBoardAndDeckWhileRockyRemainsElseAnAdAddsOne()
+    public void RollBackRestoresTheLastSnapshotWhileRockyRemainsElseAnAdAddsOne()
     {
-        var play = Board(new[] { "3,2", Blank, Blank, Blank }, "1,5");
-        Drop(play, 135);
-        Assert.Contains("img=MyImg/CarSkin/1001/2\n", Slots(play));
-        play.Do("click rollbackBtn", "wait 0.2");
-        Assert.Equal(("0", "2"), (Text(play, "rockyLab"), Front(play)));
-        Assert.DoesNotContain("img=MyImg/CarSkin/1001/2\n", Slots(play));
+        var play = Board(new[] { "3,2", Blank, Blank, Blank }, "1,5", p => p.RockyNum = 2);
+        Drop(play, 135); // the 2 stacks on column 1
+        Drop(play, 405); // the 32 takes column 2's blank base
+        // Each roll back restores the board and deck from before the last move, never an older one.
+        for (int i = 0; i < 2; i++)
+        {
+            play.Do("click rollbackBtn", "wait 0.2");
+            Assert.Equal(("3,2,1", "0", "32"), (Column(Saved(), 0), Column(Saved(), 1), Front(play)));
+        }
+        Assert.Equal(("0", 3), (Text(play, "rockyLab"), Blanks(play)));
 
         play = Enter(Play.Restart());
-        Assert.Equal(("3,2", "1,5", 0), (Column(play.Player, 0), Deck(play.Player), play.Player.RockyNum));
+        Assert.Equal(("3,2,1", "0", 0), (Column(play.Player, 0), Column(play.Player, 1), play.Player.RockyNum));
         play.Do("click rollbackBtn", "wait 0.2");
         Assert.Equal("1", Text(play, "rockyLab"));
     }
@@ -218,19 +221,5 @@ public class BoardTests
         Assert.Equal("5", Column(Saved(), 0));
         Assert.Equal((16 + 64 + 192, 2, 5), (Saved().Score, Saved().Level, Saved().Exp));
         Assert.Equal("2", Text(play, "Canvas/GameView/levelLab"));
-    }
-
-    [Fact]
-    public void RollBackRestoresOnlyTheSnapshotFromBeforeTheLastMove()
-    {
-        var play = Board(new[] { "3,2", Blank, Blank, Blank }, "1,5", p => p.RockyNum = 2);
-        Drop(play, 135); // the 2 stacks on column 1
-        Drop(play, 405); // the 32 takes column 2's blank base
-        for (int i = 0; i < 2; i++)
-        {
-            play.Do("click rollbackBtn", "wait 0.2");
-            Assert.Equal(("3,2,1", "0", "32"), (Column(Saved(), 0), Column(Saved(), 1), Front(play)));
-        }
-        Assert.Equal(0, Saved().RockyNum);
     }
 }

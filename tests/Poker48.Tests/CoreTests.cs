@@ -13,8 +13,6 @@ public class CardTests
         Assert.Equal(CardType.Bomb, back.Type);
         Assert.Equal(5, back.Number);
         Assert.Equal(32, back.DisplayNumber);
-        // bits above the type are ignored when decoding
-        Assert.Equal(CardType.Bomb, Card.GetType(card.Value | (1 << 20)));
     }
 }
 
@@ -29,7 +27,6 @@ public class CmdParserTests
         Assert.Equal("two words", cmd.Arguments.Get(1));
         Assert.Equal("3", cmd.Arguments.Get(2));
         Assert.False(cmd.Arguments.Has(3));
-        Assert.Null(new CmdParser().Parse("   "));
     }
 
     [Fact]

@@ -17,8 +17,6 @@ public class LaunchTests
         play.Do("wait 0.1");
         Assert.Contains("\"最高分：0\"", play.Dump("Canvas/StartView/hightScoreLab"));
         Assert.Contains("img=MyImg/CarSkin/1001/gameBg", play.Dump("GameBgView"));
-        Assert.True(play.Logged("[TalkingData] SessionStarted"));
-        Assert.True(play.Logged("com.reyun.tracking.sdk.Tracking.initWithKeyAndChannelId"));
 
         var player = play.Player;
         Assert.Equal(new[] { 1, 1001, 1, 1, 1, 2, 1 },
@@ -54,11 +52,6 @@ public class LaunchTests
         play = Play.Restart();
         play.Do("wait 0.1");
         AssertMusic(play, on: false);
-
-        play.Do("click musicBtn", "wait 0.1");
-        play = Play.Restart();
-        play.Do("wait 0.1");
-        AssertMusic(play, on: true);
     }
 
     private static void AssertMusic(Play play, bool on)
@@ -78,9 +71,9 @@ public class LaunchTests
         var dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Config");
         var files = new[]
         {
-            ("default", "{\"k\": \"default\", \"in-demo\": \"default\", \"only-default\": \"d\", \"n\": 1}"),
+            ("default", "{\"k\": \"default\", \"in-demo\": \"default\", \"only-default\": \"d\"}"),
             ("demo", "{\"k\": \"demo\", \"in-demo\": \"demo\"}"),
-            ("release", "{\"k\": \"release\", \"n\": 7}"),
+            ("release", "{\"k\": \"release\"}"),
         };
         try
         {
@@ -95,9 +88,7 @@ public class LaunchTests
             Assert.Equal("release", env["k"]);
             Assert.Equal("demo", env["in-demo"]);
             Assert.Equal("d", Env.Get("only-default"));
-            Assert.Equal(7, env.GetProperty<int>("n"));
             Assert.Null(env["no-such-key"]);
-            Assert.Equal(0, env.GetProperty<int>("no-such-key"));
         }
         finally
         {

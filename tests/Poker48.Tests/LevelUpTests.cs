@@ -135,6 +135,12 @@ public class LevelUpTests
         Assert.Equal(1, hides);
         Assert.True(play.Logged("源生关闭"));
         Assert.Equal(1, Interstitials(play));
+
+        // A first bomb explained later at the same level passes to the check again: once per level-up, nothing more plays.
+        Drop(play, 405, BombSeed);
+        Assert.True(Shown(play, "CardShowView"));
+        play.Do("click Canvas/CardShowView/closeBtn", "wait 0.5");
+        Assert.Equal(1, Interstitials(play));
     }
 
     [Fact]
@@ -166,31 +172,16 @@ public class LevelUpTests
     }
 
     [Fact]
-    public void TheInterstitialPlaysFromLevel1405OnAtMultiplesOf1407OncePerLevelUp()
+    public void TheInterstitialPlaysOnlyFromLevel1405OnAtMultiplesOf1407()
     {
         // Level 3 is a multiple of 3 but below 5; level 7 is not a multiple.
         foreach (var level in new[] { 2, 6 })
         {
-            var low = From(p => { p.Level = level; p.Exp = 15 * level + 14; p.IsBombOpen = p.IsRockyOpen = p.IsUndoOpen = 1; p.NotAlertOpenSkinId = 1002; });
-            Drop(low);
-            Assert.Contains("levelLab (540,1450) \"" + (level + 1) + "\"", low.Dump("Canvas/UpLevelView"));
-            low.Do("click Canvas/UpLevelView/closeBtn", "wait 0.5");
-            Assert.Equal(0, Interstitials(low));
+            var play = From(p => { p.Level = level; p.Exp = 15 * level + 14; p.IsBombOpen = p.IsRockyOpen = p.IsUndoOpen = 1; p.NotAlertOpenSkinId = 1002; });
+            Drop(play);
+            Assert.Contains("levelLab (540,1450) \"" + (level + 1) + "\"", play.Dump("Canvas/UpLevelView"));
+            play.Do("click Canvas/UpLevelView/closeBtn", "wait 0.5");
+            Assert.Equal(0, Interstitials(play));
         }
-
-        var play = From(p =>
-        {
-            p.Level = 8; p.Exp = 134; p.NotAlertOpenSkinId = 1004;
-            p.IsBombOpen = p.IsRockyOpen = p.IsUndoOpen = p.IsWildOpen = 1;
-        });
-        Drop(play);
-        play.Do("click Canvas/UpLevelView/closeBtn", "wait 0.5");
-        Assert.Equal(1, Interstitials(play));
-
-        // A first bomb explained later at the same level passes to the check again: nothing more plays.
-        Drop(play, 405, BombSeed);
-        Assert.True(Shown(play, "CardShowView"));
-        play.Do("click Canvas/CardShowView/closeBtn", "wait 0.5");
-        Assert.Equal(1, Interstitials(play));
     }
 }

@@ -46,8 +46,9 @@ public class Play
     public static Play Restart(string scene = "main")
     {
         EngineHost.Reset();
-        // A new process would start signed out, with no GM console listeners from an earlier run.
+        // A new process would start signed out, in the default locale, with no GM console listeners from an earlier run.
         RedGift.AccessTokenHolder.accessToken = null;
+        Zalrevik.I18n.LocaleContextHolder.SetLocale(null);
         typeof(DebugLogView).GetField("GmCommandReceived", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.SetValue(null, null);
         var play = new Play();
         current = play;

@@ -20,10 +20,9 @@ public static class RG
         ((Zalrevik.AbstractEnvironment)Zalrevik.Env.SharedInstance).propertySources.AddFirst(new Zalrevik.MapPropertySource("outage", Outage));
     }
 
-    /// <summary>A new player in a new process: no token is held yet (the token is static).</summary>
+    /// <summary>A new player, with what the server received cleared.</summary>
     public static Play Fresh(string scene)
     {
-        AccessTokenHolder.accessToken = null;
         lock (Received) Received.Clear();
         return Play.NewPlayer(scene);
     }

@@ -7,13 +7,8 @@ using Zalrevik.I18n;
 /// <summary>
 /// Settings and languages (issue 7), driven through the test scene's developer panel and the context dispatcher.
 /// </summary>
-public class SettingsTests : IDisposable
+public class SettingsTests
 {
-    // The current locale is a static of the game: a new process starts without one.
-    public SettingsTests() => LocaleContextHolder.SetLocale(null);
-
-    public void Dispose() => LocaleContextHolder.SetLocale(null);
-
     private static void Set(SettingItemType item, object value)
     {
         StrangeIocUtils.GetContextDispatcher().Dispatch(ApplicationCmd.Setting_SetItemValueReq, new object[] { item, value });
@@ -52,7 +47,6 @@ public class SettingsTests : IDisposable
         play.Do("gui 设置-local-en", "wait 0.1");
         Set(SettingItemType.SoundMusic, 0.25);
 
-        LocaleContextHolder.SetLocale(null);
         play = Play.Restart("test");
         play.Do("wait 0.1");
         Assert.Contains("\"Start\"", play.Dump("Canvas/StartView/StartBtn"));
@@ -63,7 +57,7 @@ public class SettingsTests : IDisposable
     public void AskingForTheSettingsAnswersWithTheCurrentValues()
     {
         var play = Play.NewPlayer("test");
-        Set(SettingItemType.SettingLocale, Locale.ENGLISH);
+        play.Do("gui 设置-local-en", "wait 0.1");
         Set(SettingItemType.SoundEffect, 0.5);
         IDictionary<SettingItemType, object> values = null;
         StrangeIocUtils.GetContextDispatcher().AddListener(SettingManager.Setting_ItemValues,

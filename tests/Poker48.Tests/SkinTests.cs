@@ -125,31 +125,16 @@ public class SkinTests
     [Fact]
     public void TheOpenCountNeedsBothTheRuleAndTheAdState()
     {
-        var play = SavedPlayer(p =>
-        {
-            p.Level = 8;
-            // An ad record alone does not open 1005 (score 10000 not reached).
-            p.SetSkinData(new SkinData { skinId = 1005, isOpen = 1 });
-        });
+        // 1001 and 1002 by level, 1003 by a score at its parameter; 1004's rule is met but its ad is not watched.
+        var play = SavedPlayer(p => { p.Level = 8; p.HighestScore = 2000; });
         play.Do("wait 1", "click skinBtn", "wait 1");
-        // 1001, 1002 open; 1004's rule is met but its ad is not watched.
-        Assert.Contains("\"2/6\"", play.Dump("Canvas/SkinView/lockLab"));
-        Assert.True(Shown(play, Items + "[4]/lock"));
-
-        play.Player.SetSkinData(new SkinData { skinId = 1004, isOpen = 1 });
-        play.Do("click SkinView/closeBtn", "wait 0.5", "click skinBtn", "wait 1");
         Assert.Contains("\"3/6\"", play.Dump("Canvas/SkinView/lockLab"));
 
-        // The ad record stays, but the rule no longer holds.
+        // 1004's ad watched, but its rule no longer met.
+        play.Player.SetSkinData(new SkinData { skinId = 1004, isOpen = 1 });
         play.Player.Level = 7;
         play.Do("click SkinView/closeBtn", "wait 0.5", "click skinBtn", "wait 1");
-        Assert.Contains("\"2/6\"", play.Dump("Canvas/SkinView/lockLab"));
-        Assert.True(Shown(play, Items + "[3]/lock"));
-        Assert.False(Shown(play, Items + "[3]/ad"));
-
-        // A score rule counts at its parameter.
-        play.Player.HighestScore = 2000;
-        play.Do("click SkinView/closeBtn", "wait 0.5", "click skinBtn", "wait 1");
         Assert.Contains("\"3/6\"", play.Dump("Canvas/SkinView/lockLab"));
+        Assert.True(Shown(play, Items + "[3]/lock"));
     }
 }

@@ -1,47 +1,32 @@
 using System;
 using Xunit;
-using Zalrevik.I18n;
 using Zalrevik.Shell;
 
 /// <summary>
 /// The host's test scene (issue 12): the GM console, the developer panel and the I18n test view.
 /// </summary>
-public class TestSceneTests : IDisposable
+public class TestSceneTests
 {
-    // The current locale is a static of the game (the I18n button leaves en): a new process starts without one.
-    public TestSceneTests() => LocaleContextHolder.SetLocale(null);
-
-    public void Dispose() => LocaleContextHolder.SetLocale(null);
-
     private static void Gm(Play play, string line)
     {
         play.Do("text DebugLogView/input " + line, "click DebugLogView/sendBtn");
     }
 
     [Fact]
-    public void GmCommandsSetTheSavedPlayerAndPrintTheTables()
+    public void GmCommandsSetTheSavedPlayerAndPrintTheTablesAndErrorsAreLogged()
     {
         var play = Play.NewPlayer("test");
-        foreach (var line in new[] { "set-level 3", "set-score 120", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101" })
+        foreach (var line in new[] { "no-such 2", "set-score abc", "set-level 3", "set-score 120", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101" })
             Gm(play, line);
 
         Assert.True(play.Logged("[Shell] Evaluate level = 3."));
         Assert.True(play.Logged("[Shell] Evaluate level 2 = { PlayerLevelDef , Level = 2, LevelUpExp = 45}"));
         Assert.True(play.Logged("[Shell] Evaluate option 1101 = 3."));
+        Assert.True(play.Logged("[Shell] Not found cmd handler no-such"));
+        Assert.True(play.Logged("[Shell] Parse Arg Error System.FormatException"));
 
         var saved = Play.Restart("test").Player;
         Assert.Equal(new[] { 3, 120, 4, 5, 6 }, new[] { saved.Level, saved.Score, saved.UndoNum, saved.RockyNum, saved.DiscardNum });
-    }
-
-    [Fact]
-    public void AnUnknownCommandAndABadArgumentAreLogged()
-    {
-        var play = Play.NewPlayer("test");
-        Gm(play, "no-such 2");
-        Assert.True(play.Logged("[Shell] Not found cmd handler no-such"));
-
-        Gm(play, "set-score abc");
-        Assert.True(play.Logged("[Shell] Parse Arg Error System.FormatException"));
     }
 
     [Fact]

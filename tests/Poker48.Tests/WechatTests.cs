@@ -13,15 +13,11 @@ public class WechatTests
     private const string View = "Canvas/RedGift/ExchangeGemView/WechatView";
     private const string NoNickname = "NicknameText (300,1720) \"\"";
 
+    // One device, so one server account for all tests: no link is left from an earlier test.
     public WechatTests()
     {
-        // One device, so one server account for all tests: no link is left from an earlier test.
         foreach (var account in Play.Server.Accounts.Values) account.connections.Clear();
-        NewProcess();
     }
-
-    /// <summary>The session token is static: a new process starts without it, and signs in.</summary>
-    private static void NewProcess() => AccessTokenHolder.accessToken = null;
 
     private static RedGiftServer.GameServer.Account Account() => Play.Server.Accounts.Values.Single(a => a.token == AccessTokenHolder.accessToken);
 
@@ -42,7 +38,6 @@ public class WechatTests
         Assert.Equal(WechatHelper.Nickname, (string)link["displayName"]);
 
         // Started again: the link comes back with the sign-in, while the gem view is hidden, and no avatar load is tried then.
-        NewProcess();
         play = Play.Restart();
         play.Do("wait 2", "click redPacketBtn", "wait 1");
         Assert.Contains("NicknameText (300,1720) \"" + WechatHelper.Nickname + "\"", play.Dump(View));

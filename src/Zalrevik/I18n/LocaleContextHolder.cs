@@ -1,7 +1,7 @@
 namespace Zalrevik.I18n {
     /// <summary>
     /// The current locale, shared by the whole game. Simplified Chinese until one is set; setting
-    /// null or a blank name goes back to it.
+    /// null goes back to it.
     /// </summary>
     public static class LocaleContextHolder {
         private static string _locale;
@@ -11,7 +11,7 @@ namespace Zalrevik.I18n {
         }
 
         public static void SetLocale(string locale) {
-            _locale = StringUtils.HasText(locale) ? locale : null;
+            _locale = locale;
         }
     }
 }
