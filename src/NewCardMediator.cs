@@ -27,7 +27,8 @@ public class NewCardMediator : EventMediator
     private void OnShowView(IEvent payload)
     {
         curSkinId = (int)payload.data;
-        view.OnShow(curSkinId);
+        view.OnShow();
+        view.UpdataCardData(curSkinId);
     }
 
     private void OnClose()

@@ -118,8 +118,8 @@ namespace Poker48Host
             show.closeBtn = Plain(sh, "closeBtn", 540, 500, 300, 120, "确定");
 
             var newCard = Hidden(View<NewCardView>(c, "NewCardView")); var n = newCard.transform;
-            newCard.cardImg = Img(n, "cardImg", 540, 1150, 300, 420);
-            newCard.lab = Label(n, "lab", 540, 800);
+            newCard.CardImg = Img(n, "CardImg", 540, 1150, 300, 420);
+            newCard.openCondition = Label(n, "openCondition", 540, 800);
             newCard.closeBtn = Plain(n, "closeBtn", 540, 500, 300, 120, "确定");
 
             var skin = Hidden(View<SkinView>(c, "SkinView")); var k = skin.transform;

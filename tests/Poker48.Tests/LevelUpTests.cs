@@ -97,7 +97,7 @@ public class LevelUpTests
         Drop(play);
 
         var skin = play.Dump("Canvas/NewCardView");
-        Assert.Contains("cardImg (540,1150) img=MyImg/CarSkin/1002/skin", skin);
+        Assert.Contains("CardImg (540,1150) img=MyImg/CarSkin/1002/skin", skin);
         Assert.Contains("等级达到4级", skin);
         Assert.False(Shown(play, "UpLevelView"));
 
