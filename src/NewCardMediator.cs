@@ -2,8 +2,8 @@ using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 
 /// <summary>
-/// Shows the new-skin pop-up. Closing it records the skin so it is never announced again, then
-/// goes on to the level-up screen as CardOpenMediator does.
+/// Shows the new-skin pop-up. Closing it records the skin so it is never announced again; a skin
+/// reached by level then goes on to the level-up screen as CardOpenMediator does.
 /// </summary>
 public class NewCardMediator : EventMediator
 {
@@ -36,6 +36,7 @@ public class NewCardMediator : EventMediator
         // GameMediator announces only ids above NotAlertOpenSkinId, so it never goes down.
         model.Player.NotAlertOpenSkinId = System.Math.Max(model.Player.NotAlertOpenSkinId, curSkinId);
         model.SavePlayerData();
-        dispatcher.Dispatch(ApplicationCmd.MainGame_CloseLevelUp_OpenLvUPUI);
+        if (GameDefManager.INSTANCE.GetSkinDefById(curSkinId).unlockType == 1)
+            dispatcher.Dispatch(ApplicationCmd.MainGame_CloseLevelUp_OpenLvUPUI);
     }
 }

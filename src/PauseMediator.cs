@@ -34,6 +34,7 @@ public class PauseMediator : EventMediator
 
     private void OnHome()
     {
+        GameMediator.instance.RecoverGame();
         GameMediator.instance.OnHide();
         dispatcher.Dispatch(ApplicationCmd.StartMediatorShow);
     }

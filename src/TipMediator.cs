@@ -1,7 +1,7 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
 
-public class TipMediator : EventMediator
+public class TipMediator : I18nSupportedMediator
 {
     
     [Inject]
@@ -16,9 +16,10 @@ public class TipMediator : EventMediator
 
     private void OnShowTip(strange.extensions.dispatcher.eventdispatcher.api.IEvent payload)
     {
-        // The RedGift Notice payload must be a string; it becomes the tip text.
+        // The RedGift Notice payload must be a string: a message code shows its message in the current
+        // locale, any other text shows as it comes.
         string noticeStr = (string)payload.data;
-        view.ShowTip(noticeStr);
+        view.ShowTip(getString(noticeStr));
         
     }
 

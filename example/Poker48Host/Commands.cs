@@ -9,7 +9,7 @@ namespace Poker48Host
 {
     /// <summary>
     /// The host's input: one command a line (click, toggle, text, press, move, release, key, gui, wait, dump, quit).
-    /// Each command but quit is followed by at least one frame.
+    /// Each command is followed by at least one frame; quit destroys the scene's root objects first, as quitting the app does.
     /// </summary>
     public class Commands
     {
@@ -29,12 +29,12 @@ namespace Poker48Host
                 switch (tokens[0].Text)
                 {
                     case "click":
-                        var button = Find(Arg(tokens, 1)).GetComponent<Button>();
+                        var button = Shown(Arg(tokens, 1)).GetComponent<Button>();
                         if (button == null) throw new ArgumentException("no Button on " + Arg(tokens, 1));
                         button.onClick.Invoke();
                         break;
                     case "toggle":
-                        var toggle = Find(Arg(tokens, 1)).GetComponent<Toggle>();
+                        var toggle = Shown(Arg(tokens, 1)).GetComponent<Toggle>();
                         if (toggle == null) throw new ArgumentException("no Toggle on " + Arg(tokens, 1));
                         var state = Arg(tokens, 2);
                         if (state != "on" && state != "off") throw new ArgumentException("toggle PATH on|off");
@@ -69,7 +69,8 @@ namespace Poker48Host
                         break;
                     case "quit":
                         Quit = true;
-                        return "";
+                        foreach (var root in EngineHost.Roots.ToList()) UnityEngine.Object.Destroy(root);
+                        break;
                     default:
                         throw new ArgumentException("unknown command " + tokens[0].Text +
                             " (click, toggle, text, press, move, release, key, gui, wait, dump, quit)");
@@ -137,6 +138,14 @@ namespace Poker48Host
             if (found.Count == 1) return found[0].gameObject;
             if (found.Count == 0) throw new ArgumentException("no object " + path);
             throw new ArgumentException("ambiguous " + path + ": " + string.Join(", ", found.Select(PathOf)));
+        }
+
+        /// <summary>The object at PATH, which a player can press only while it is active in the hierarchy.</summary>
+        private static GameObject Shown(string path)
+        {
+            var go = Find(path);
+            if (!go.activeInHierarchy) throw new ArgumentException("not on screen: " + path);
+            return go;
         }
 
         public static string PathOf(Transform t)

@@ -87,6 +87,7 @@ namespace Poker48Host
             var discard = Obj(g, "Discard", 200, 420, 200, 280, typeof(Image), typeof(BoxCollider2D), typeof(DiscardButton));
             discard.tag = "Discard";
             discard.GetComponent<DiscardButton>().DropGlow = Img(discard.transform, "DropGlow", 200, 420, 220, 300);
+            discard.GetComponent<DiscardButton>().DropGlow.sprite = new Sprite { name = "DropGlow" }; // placeholder art
             game.discardBtn = discard;
             game.discardLab = Label(discard.transform, "discardLab", 200, 330, "", 100, 60);
             game.refreshBtn = Plain(g, "refreshBtn", 700, 150, 150, 150, "洗牌");
@@ -258,6 +259,7 @@ namespace Poker48Host
             if (playable)
             {
                 ui.cardDropGlow = Img(card.transform, "cardDropGlow", x, y, 220, 300);
+                ui.cardDropGlow.sprite = new Sprite { name = "cardDropGlow" }; // placeholder art
                 ui.VictoryEffect = Obj(card.transform, "VictoryEffect", x, y, 200, 280, typeof(ParticleSystem));
                 ui.VictoryEffect.SetActive(false);
                 // The merge ends in PlayComplete. The stacking clip has no end event: PlayComplete finishes a merge and

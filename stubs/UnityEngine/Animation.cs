@@ -96,7 +96,7 @@ namespace UnityEngine
                 if (!EngineHost.Send(gameObject, ev.functionName, ev.stringParameter))
                     Debug.LogError("'" + name + "' AnimationEvent '" + ev.functionName + "' has no receiver! Are you missing a component?");
             }
-            if (current == s && plays == play && s.time >= s.clip.length) Stop();
+            if (current == s && plays == play && s.time + 1e-4f >= s.clip.length) Stop();   // same tolerance as the events
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop: the scene's objects, life cycle messages found by reflection, coroutines, Invoke,
-// animation ticks, OnGUI and end-of-frame Destroy, stepped by the host one frame at a time (EngineHost.Step).
+// 2D trigger messages, animation ticks, OnGUI and end-of-frame Destroy, stepped by the host one frame at a time (EngineHost.Step).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,6 +44,7 @@ namespace UnityEngine
                     Message(mb, "Start");
                 }
             RunInvokes();
+            Physics2D.SendTriggers();
             Each(snap, "Update");
             RunCoroutines();
             foreach (Component c in snap) if (c is Animation a && !a.destroyed && a.isActiveAndEnabled) a.Tick();
@@ -67,7 +68,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             foreach (GameObject go in objects) go.destroyed = true;
             foreach (Component c in components) c.destroyed = true;
-            objects.Clear(); components.Clear(); pendingDestroy.Clear(); routines.Clear(); invokes.Clear();
+            objects.Clear(); components.Clear(); pendingDestroy.Clear(); routines.Clear(); invokes.Clear(); Physics2D.touching.Clear();
             frame = 0;
             Input.mouse = default;
             Input.held = Input.down = Input.up = false;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics queries: Collider2D, BoxCollider2D (box = transform.position ± size/2),
-// Physics2D.Raycast as a point test, OverlapCollider, ContactFilter2D, RaycastHit2D, Collision2D. No simulation runs.
+// Physics2D.Raycast as a point test, OverlapCollider, ContactFilter2D, RaycastHit2D, Collision2D, and the trigger messages of
+// overlapping boxes. No simulation runs.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -58,6 +59,35 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        internal static readonly List<(Collider2D a, Collider2D b)> touching = new List<(Collider2D, Collider2D)>();
+
+        /// <summary>Once a frame: OnTriggerEnter2D when two live boxes start to overlap, OnTriggerExit2D when they stop
+        /// (or one is disabled or destroyed), to the scripts on both objects.</summary>
+        internal static void SendTriggers()
+        {
+            var boxes = All().OfType<BoxCollider2D>().ToList();
+            var now = new List<(Collider2D a, Collider2D b)>();
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    Rect p = boxes[i].box, q = boxes[j].box;
+                    if (p.x < q.x + q.width && q.x < p.x + p.width && p.y < q.y + q.height && q.y < p.y + p.height) now.Add((boxes[i], boxes[j]));
+                }
+            bool In(List<(Collider2D a, Collider2D b)> list, (Collider2D a, Collider2D b) x) => list.Exists(y => ReferenceEquals(y.a, x.a) && ReferenceEquals(y.b, x.b));
+            var ended = touching.Where(x => !In(now, x)).ToList();
+            var started = now.Where(x => !In(touching, x)).ToList();
+            touching.Clear();
+            touching.AddRange(now);
+            foreach (var (a, b) in ended) Trigger("OnTriggerExit2D", a, b);
+            foreach (var (a, b) in started) Trigger("OnTriggerEnter2D", a, b);
+        }
+
+        static void Trigger(string message, Collider2D a, Collider2D b)
+        {
+            if (!a.gameObject.destroyed) EngineHost.Send(a.gameObject, message, b);
+            if (!b.gameObject.destroyed) EngineHost.Send(b.gameObject, message, a);
+        }
+
         internal static IEnumerable<Collider2D> All()
         {
             foreach (Component c in EngineHost.components.ToArray())

@@ -102,46 +102,41 @@ public class AdsTests : IDisposable
     }
 
     [Fact]
-    public void AdEventsAreReportedToTheSdksThatAreOn()
+    public void AdEventsAreReportedToAppLogAndPlay800()
     {
-        foreach (var appLogOn in new[] { true, false })
-        {
-            Settings["social.app-log.state"] = appLogOn ? "1" : "0";
-            Settings["social.play800.state"] = appLogOn ? "0" : "1";
-            var play = Launch(device: true);
-            play.Do("wait 3", "click StartBtn", "click refreshBtn", "click refreshBtn", "wait 1");
-            RewardedListener().onRewardedVideoAdPlayClicked("b-fake-rewarded-video");
-            play.Do("wait 1");
-            Assert.Equal(appLogOn, play.Logged("AppLogSDK.onEventPurchase(ad, RewardedVideo, Shown, 1, Shown, 1)"));
-            Assert.Equal(!appLogOn, play.Logged("send play800 request:http://data.tiantianlol.com/log/advShow?"));
-            Assert.Equal(!appLogOn, play.Logged("send play800 request:http://data.tiantianlol.com/log/advClick?"));
-        }
+        // Both are on in the debug profile that every run here takes.
+        var play = Launch(device: true);
+        play.Do("wait 3", "click StartBtn", "click refreshBtn", "click refreshBtn", "wait 1");
+        RewardedListener().onRewardedVideoAdPlayClicked("b-fake-rewarded-video");
+        play.Do("wait 1");
+        Assert.True(play.Logged("AppLogSDK.onEventPurchase(ad, RewardedVideo, Shown, 1, Shown, 1)"));
+        Assert.True(play.Logged("send play800 request:http://data.tiantianlol.com/log/advShow?"));
+        Assert.True(play.Logged("send play800 request:http://data.tiantianlol.com/log/advClick?"));
     }
 
     [Fact]
-    public void SdksStartAndReportTheLogin()
+    public void SdksStartReportTheLoginAndTheTalkingDataSessionStopsOnQuit()
     {
-        foreach (var on in new[] { true, false })
-        {
-            Settings["social.app-log.state"] = Settings["social.play800.state"] = on ? "1" : "0";
-            var play = Launch(device: false, scene: "test");
-            Assert.True(play.Logged("[TalkingData] SessionStarted FAKE-TALKINGDATA-APP-KEY fake-channel"));
-            Assert.True(play.Logged("com.reyun.tracking.sdk.Tracking.initWithKeyAndChannelId(getApplication, fake-reyun-app-key, fake-channel)"));
-            Assert.Equal(on, play.Logged("com.obririo.sdk.AppLogSDK.AppLogSDK.initSdk(getApplicationContext, 000000, fake-channel)"));
-            Assert.Equal(on, play.Logged("send play800 request:http://data.play800.cn/sdklog/activate_log?"));
+        var play = Launch(device: false, scene: "test");
+        Assert.True(play.Logged("[TalkingData] SessionStarted FAKE-TALKINGDATA-APP-KEY fake-channel"));
+        Assert.True(play.Logged("com.reyun.tracking.sdk.Tracking.initWithKeyAndChannelId(getApplication, fake-reyun-app-key, fake-channel)"));
+        Assert.True(play.Logged("com.obririo.sdk.AppLogSDK.AppLogSDK.initSdk(getApplicationContext, 000000, fake-channel)"));
+        Assert.True(play.Logged("send play800 request:http://data.play800.cn/sdklog/activate_log?"));
 
-            play.Do("gui sdk", "wait 1");
-            var device = SystemInfo.deviceUniqueIdentifier;
-            Assert.Equal(on, play.Logged("AppLogSDK.onEventLogin(" + device + ")"));
-            Assert.Equal(on, play.Logged("send play800 request:http://data.play800.cn/sdklog/login_log?"));
-            Assert.True(play.Logged("[TalkingData] OnLogin " + device + " ANONYMOUS user"));
-        }
+        play.Do("gui sdk", "wait 1");
+        var device = SystemInfo.deviceUniqueIdentifier;
+        Assert.True(play.Logged("AppLogSDK.onEventLogin(" + device + ")"));
+        Assert.True(play.Logged("send play800 request:http://data.play800.cn/sdklog/login_log?"));
+        Assert.True(play.Logged("[TalkingData] OnLogin " + device + " ANONYMOUS user"));
+
+        Assert.False(play.Logged("[TalkingData] SessionStoped"));
+        play.Do("quit");
+        Assert.True(play.Logged("[TalkingData] SessionStoped"));
     }
 
     [Fact]
     public void Play800RequestsAreSignedAndFailAtOnceWithNoNetwork()
     {
-        Settings["social.play800.state"] = "1";
         var play = Launch(device: false);
         var url = Request(play, "activate_log");
         Assert.StartsWith("http://data.play800.cn/sdklog/activate_log?site=YOUR_SITE_ID&aid=YOUR_AID&time=", url);
@@ -157,7 +152,6 @@ public class AdsTests : IDisposable
     [Fact]
     public void Play800AdSignatureIsTheSortedPairsBetweenSiteAndKey()
     {
-        Settings["social.play800.state"] = "1";
         var play = Launch(device: true);
         play.Do("wait 3", "click StartBtn", "click refreshBtn", "click refreshBtn", "wait 1");
         var q = Query(Request(play, "advShow"));
@@ -170,7 +164,6 @@ public class AdsTests : IDisposable
     [Fact]
     public void ARewardOrClickIsReportedOncePerShowAndANewShowReplacesTheOlder()
     {
-        Settings["social.play800.state"] = "1";
         var play = Launch(device: true);
         // Before the SDK starts no video is ready: both requests wait, the second replacing the first.
         play.Do("click StartBtn", "click refreshBtn", "click refreshBtn", "click rollbackBtn", "click rollbackBtn", "wait 3");

@@ -50,7 +50,9 @@ public class BoardTests
     [Fact]
     public void StartShowsTheHudAndANewPlayersBlankBoardAndGuide()
     {
-        var play = Enter(Play.NewPlayer());
+        var play = Play.NewPlayer();
+        Assert.StartsWith("error: not on screen", play.Do("click Canvas/GameView/refreshBtn")); // only what is shown can be pressed
+        Enter(play);
         Assert.False(Shown(play, "Canvas/StartView"));
         var hud = play.Dump("Canvas/GameView");
         foreach (var s in new[] { "levelLab (110,1780) \"1\"", "scoreLab (540,1780) \"0\"", "\"最高分：0\"", "expLab (930,1640) \"0%\"",
@@ -100,6 +102,21 @@ public class BoardTests
         Assert.Equal("2", Text(play, "discardLab"));
         play.Do("click Discard", "wait 0.2");
         Assert.Equal("2", Text(play, "discardLab"));
+    }
+
+    [Fact]
+    public void AHeldCardLightsTheGlowOfTheColumnTopOrTheDiscardAreaItIsOverUntilReleased()
+    {
+        var play = Board(new[] { "3,2", Blank, Blank, Blank }, "2,1");
+        play.Do("press 540 420", "wait 0.2", "move 135 1400", "wait 0.1");
+        Assert.Contains("img=cardDropGlow", Slots(play));
+        play.Do("release", "wait 3");
+        Assert.DoesNotContain("img=cardDropGlow", play.Dump("Canvas/GameView"));
+
+        play.Do("press 540 420", "wait 0.2", "move 200 420", "wait 0.1");
+        Assert.Contains("img=DropGlow", play.Dump("Canvas/GameView/Discard"));
+        play.Do("release", "wait 1");
+        Assert.DoesNotContain("img=DropGlow", play.Dump("Canvas/GameView/Discard"));
     }
 
     [Fact]
@@ -189,6 +206,19 @@ public class BoardTests
         play.Do("click pauseBtn", "wait 0.2", "click homeBtn", "wait 0.2");
         Assert.True(Shown(play, "Canvas/StartView"));
         Assert.False(Shown(play, "Canvas/GameView"));
+    }
+
+    [Fact]
+    public void HomeAfterAGameOverThenStartGivesABoardThatPlaysAndHomeMidGameKeepsTheGame()
+    {
+        var play = Board(new[] { Full, Full, Full, Seven }, "3,1");
+        play.Do("press 540 420", "wait 0.2", "move 945 1400", "wait 0.1", "release", "wait 1.5");
+        play.Do("click homeBtn", "wait 0.2", "click StartBtn", "wait 1");
+        Drop(play, 135);
+        Assert.Equal(3, Blanks(play));
+
+        play.Do("click pauseBtn", "wait 0.2", "click homeBtn", "wait 0.2", "click StartBtn", "wait 1");
+        Assert.Equal(3, Blanks(play));
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class ExchangeTests
         var play = RG.Fresh("main");
         play.Do("click StartView/redPacketBtn", "wait 0.2"); // before sign-in
         Assert.False(play.Shown(Gem));
-        Assert.Equal("account_not_sign_in", play.Text(Tip));
+        Assert.Equal("账号未登录", play.Text(Tip));
         play.Do("wait 2");
         RG.Account.balance = 1.5;
         play.Do("click StartView/redPacketBtn", "wait 0.5");
@@ -66,16 +66,20 @@ public class ExchangeTests
         play.Do($"toggle {Option(0)} on", $"click {Gem}/SubmitButton", "wait 0.5");
         Assert.False(play.Shown(Input));
         Submit(play, 2);
-        Assert.Equal("balance_not_enough", play.Text(Tip));
+        Assert.Equal("余额不足", play.Text(Tip));
         Assert.False(play.Shown(Input));
+        play.Do("wait 1.5");
+        Assert.False(play.Shown("TipView")); // hidden after its animation
         Submit(play, 0);
         Assert.Equal($"提现金额：{0.3:N}元", play.Text(Input + "/AmountText"));
         play.Do($"click {Input}/CloseButton");
         HbType(3);
         Submit(play, 0);
         Assert.False(play.Shown(Input));
-        Assert.Equal("exchange_success", play.Text(Tip));
+        Assert.Equal("兑换成功", play.Text(Tip));
         Assert.Equal(9.7, RG.Account.balance, 2);
+        play.Do("wait 1.5");
+        Assert.False(play.Shown("TipView")); // the next notice played and hid again
     }
 
     [Fact]
@@ -149,9 +153,10 @@ public class ExchangeTests
     {
         var play = Opened(10);
         Submit(play, 0);
-        Assert.Equal("exchange_account_error", Form(play, " ", "", "1"));
-        Assert.Equal("exchange_real_name_error", Form(play, "a@b.c", " ", "1"));
-        Assert.Equal("exchange_phone_error", Form(play, "a@b.c", "张三", "1380000000"));
+        Assert.Equal("请输入正确的支付宝账号", Form(play, " ", "", "1"));
+        Assert.Equal("请输入真实姓名", Form(play, "a@b.c", " ", "1"));
+        StrangeIocUtils.GetContextDispatcher().Dispatch(ApplicationCmd.Setting_SetItemValueReq, new object[] { SettingItemType.SettingLocale, Zalrevik.Locale.ENGLISH });
+        Assert.Equal("Please enter a valid phone number", Form(play, "a@b.c", "张三", "1380000000"));
         Assert.Equal(0, RG.Sent(S.Exchange));
         Form(play, "a@b.c", "张三", "13800000000");
         Assert.Equal(1, RG.Sent(S.Exchange));
@@ -166,7 +171,7 @@ public class ExchangeTests
         play.Do($"click {Input}/CloseButton");
         HbType(3);
         Submit(play, 1); // the manager's check
-        Assert.Equal("exchange_success", play.Text(Tip));
+        Assert.Equal("兑换成功", play.Text(Tip));
         Assert.Equal(0, RG.Account.balance);
     }
 

@@ -157,12 +157,16 @@ public class LevelUpTests
     }
 
     [Fact]
-    public void ASkinAtOrBelowNotAlertOpenSkinIdIsNeverAnnounced()
+    public void AScoreSkinIsAnnouncedAndClosedBackToTheGameUnlessAtOrBelowNotAlertOpenSkinId()
     {
         // A highest score reaching skin 1003's 2000 announces it (1990 + a merged 4's 16) while only 1002 is recorded...
         var play = From(p => { p.Level = 2; p.Score = p.HighestScore = 1990; p.NotAlertOpenSkinId = 1002; });
         Drop(play);
         Assert.Contains("评分达到2000", play.Dump("Canvas/NewCardView"));
+        // ...and its close records it and goes back to the game: no level was gained.
+        play.Do("click Canvas/NewCardView/closeBtn", "wait 0.5");
+        Assert.False(Shown(play, "NewCardView") || Shown(play, "UpLevelView") || play.Logged("源生播放"));
+        Assert.Equal(1003, play.Player.NotAlertOpenSkinId);
 
         // ...but not once a later skin (1004) is recorded.
         play = From(p => { p.Level = 2; p.Score = p.HighestScore = 1990; p.NotAlertOpenSkinId = 1004; });

@@ -16,17 +16,24 @@ public class TestSceneTests
     public void GmCommandsSetTheSavedPlayerAndPrintTheTablesAndErrorsAreLogged()
     {
         var play = Play.NewPlayer("test");
-        foreach (var line in new[] { "no-such 2", "set-score abc", "set-level 3", "set-score 120", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101" })
+        // A value-type argument that is missing or does not parse fails the command: nothing is set.
+        foreach (var line in new[] { "no-such 2", "set-level 3", "set-score 120", "set-level abc", "set-level", "set-score abc", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101" })
             Gm(play, line);
 
         Assert.True(play.Logged("[Shell] Evaluate level = 3."));
+        Assert.False(play.Logged("[Shell] Evaluate level = 0."));
+        Assert.True(play.Logged("[Shell] Invoke Error System.ArgumentException"));
         Assert.True(play.Logged("[Shell] Evaluate level 2 = { PlayerLevelDef , Level = 2, LevelUpExp = 45}"));
         Assert.True(play.Logged("[Shell] Evaluate option 1101 = 3."));
         Assert.True(play.Logged("[Shell] Not found cmd handler no-such"));
         Assert.True(play.Logged("[Shell] Parse Arg Error System.FormatException"));
 
-        var saved = Play.Restart("test").Player;
+        var again = Play.Restart("test");
+        var saved = again.Player;
         Assert.Equal(new[] { 3, 120, 4, 5, 6 }, new[] { saved.Level, saved.Score, saved.UndoNum, saved.RockyNum, saved.DiscardNum });
+        Gm(again, "set-level 5");
+        again.Do("click StartBtn");
+        Assert.Contains("\"5\"", again.Dump("Canvas/GameView/levelLab"));
     }
 
     [Fact]

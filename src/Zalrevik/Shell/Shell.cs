@@ -91,8 +91,8 @@ namespace Zalrevik.Shell
         }
 
         /// <summary>
-        /// Parameters with no argument, or whose conversion fails, stay null, so value-type
-        /// parameters make Invoke throw.
+        /// Parameters with no argument, or whose conversion fails, stay null; a value-type
+        /// parameter left null throws before the command runs.
         /// </summary>
         private object[] ResolveArgs(MethodInfo method, Cmd cmd)
         {
@@ -112,6 +112,9 @@ namespace Zalrevik.Shell
                         Debug.LogError($"[Shell] Parse Arg Error {e}");
                     }
                 }
+
+                if (os[i] == null && parameterInfo.ParameterType.IsValueType)
+                    throw new ArgumentException($"[Shell] No value for {parameterInfo.Name}");
             }
 
             return os;
