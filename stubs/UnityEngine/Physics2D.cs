@@ -12,19 +12,24 @@ namespace UnityEngine
 
         internal bool live => !destroyed && isActiveAndEnabled;
 
+        /// <summary>The area two boxes share; 0 when they do not overlap.</summary>
+        internal static float OverlapArea(Rect me, Rect o)
+        {
+            float w = Mathf.Min(me.x + me.width, o.x + o.width) - System.Math.Max(me.x, o.x);
+            float h = Mathf.Min(me.y + me.height, o.y + o.height) - System.Math.Max(me.y, o.y);
+            return w > 0 && h > 0 ? w * h : 0;
+        }
+
         /// <summary>Fills results with the other enabled colliders on active objects whose boxes overlap this one, the largest
         /// overlap first (ties: the one created last). Returns the count.</summary>
         public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results)
         {
-            Rect me = box;
             var hits = new List<(Collider2D c, float area)>();
             foreach (Collider2D c in Physics2D.All())
             {
                 if (c == this) continue;
-                Rect o = c.box;
-                float w = Mathf.Min(me.x + me.width, o.x + o.width) - System.Math.Max(me.x, o.x);
-                float h = Mathf.Min(me.y + me.height, o.y + o.height) - System.Math.Max(me.y, o.y);
-                if (w > 0 && h > 0) hits.Add((c, w * h));
+                float area = OverlapArea(box, c.box);
+                if (area > 0) hits.Add((c, area));
             }
             hits.Reverse();
             int n = 0;
@@ -69,10 +74,7 @@ namespace UnityEngine
             var now = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
-                {
-                    Rect p = boxes[i].box, q = boxes[j].box;
-                    if (p.x < q.x + q.width && q.x < p.x + p.width && p.y < q.y + q.height && q.y < p.y + p.height) now.Add((boxes[i], boxes[j]));
-                }
+                    if (Collider2D.OverlapArea(boxes[i].box, boxes[j].box) > 0) now.Add((boxes[i], boxes[j]));
             bool In(List<(Collider2D a, Collider2D b)> list, (Collider2D a, Collider2D b) x) => list.Exists(y => ReferenceEquals(y.a, x.a) && ReferenceEquals(y.b, x.b));
             var ended = touching.Where(x => !In(now, x)).ToList();
             var started = now.Where(x => !In(touching, x)).ToList();
