@@ -34,7 +34,7 @@ public class AsyncTaskScript : MonoBehaviour
 
 class SimpleTaskScheduler
 {
-    private DelayedWorkQueue _queue;
+    private DelayedWorkQueue _queue = new DelayedWorkQueue();
 
     public void Schedule(Action task, float delay)
     {

@@ -39,6 +39,7 @@ public class GameDefManagerTest : MonoBehaviour
 			testMissionButtonObject.GetComponent<RectTransform>().localScale = Vector3.one;
 			testMissionButtonObject.transform.localScale = Vector3.one;
 			testMissionButtonObject.transform.SetParent(this.Canvas.transform);
+			new GameObject("Text", typeof(RectTransform), typeof(Text)).transform.SetParent(testMissionButtonObject.transform);
 
 			Button button = testMissionButtonObject.GetComponent<Button>();
 			button.transform.Find("Text").GetComponent<Text>().text = "TestMission";

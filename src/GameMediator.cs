@@ -3,6 +3,7 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using UnityEngine;
 using System.Linq;
 using System;
+using System.Globalization;
 
 public class GameMediator : EventMediator
 {
@@ -93,7 +94,7 @@ public class GameMediator : EventMediator
 	{
 		PlayerLevelDef levelDef = GameDefManager.INSTANCE.GetPlayerLevelDef(model.Player.Level);
 		view.UpdateScoreLabValue(model.Player.Score, model.Player.HighestScore);
-		view.UpdateExpValue(((float)model.Player.Exp / levelDef.LevelUpExp));
+		view.UpdateExpValue(levelDef != null ? (float)model.Player.Exp / levelDef.LevelUpExp : 1f);
 		view.UpdateLevel(model.Player.Level);
 		ChageDiscard(model.Player.DiscardNum);
 		view.ChageUndo(model.Player.UndoNum);
@@ -161,10 +162,10 @@ public class GameMediator : EventMediator
 				HideGuide();
 				if (ray.collider.transform.GetComponent<CardUI>())
 				{
-					targetScript = ray.collider.transform.GetComponent<CardUI>();
 					// Only the front deck card can be picked up.
-					if (deckCards[0] == targetScript)
+					if (deckCards[0] == ray.collider.transform.GetComponent<CardUI>())
 					{
+						targetScript = deckCards[0];
 						isDragging = true;
 						targetShape = targetScript.transform;
 					}
@@ -239,8 +240,9 @@ public class GameMediator : EventMediator
 						if (model.Player.DiscardNum > 0)
 						{
 							Debug.Log("Discard");
-							// A discard changes only the deck, so only the deck snapshot is
-							// refreshed.
+							// Both snapshots are refreshed, so a roll back after the discard
+							// keeps the columns and the deck of one moment.
+							SaveLastCards();
 							SaveLastDeckCards();
 							targetScript.Discard();
 							ChageDiscard(model.Player.DiscardNum - 1);
@@ -326,7 +328,7 @@ public class GameMediator : EventMediator
 			}
 		}
 
-		float expValue = (float)model.Player.Exp / (levelDef.LevelUpExp);
+		float expValue = levelDef != null ? (float)model.Player.Exp / levelDef.LevelUpExp : 1f;
 		view.UpdateExpValue(expValue);
 		view.UpdateLevel(model.Player.Level);
 	}
@@ -598,7 +600,7 @@ public class GameMediator : EventMediator
 		// Random.Range with int arguments returns 0..9999, and the test is <=. An option of "0.05"
 		// becomes 500, so it matches 501 rolls out of 10000. The type must also be unlocked.
 		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1105)) * 10000);
+		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1105), CultureInfo.InvariantCulture) * 10000);
 		if (randomNumer <= bombSourse && model.Player.IsBombOpen == 1)
 		{
 			return true;
@@ -609,7 +611,7 @@ public class GameMediator : EventMediator
 	bool isRevocation()
 	{
 		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1106)) * 10000);
+		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1106), CultureInfo.InvariantCulture) * 10000);
 		if (randomNumer <= bombSourse && model.Player.IsRockyOpen == 1)
 		{
 			return true;
@@ -620,7 +622,7 @@ public class GameMediator : EventMediator
 	bool isSwitch()
 	{
 		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1107)) * 10000);
+		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1107), CultureInfo.InvariantCulture) * 10000);
 		if (randomNumer <= bombSourse && model.Player.IsUndoOpen == 1)
 		{
 			return true;
@@ -631,7 +633,7 @@ public class GameMediator : EventMediator
 	bool isWild()
 	{
 		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1108)) * 10000);
+		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1108), CultureInfo.InvariantCulture) * 10000);
 		if (randomNumer <= bombSourse && model.Player.IsWildOpen == 1)
 		{
 			return true;
@@ -786,6 +788,7 @@ public class GameMediator : EventMediator
 
 	void RefDeckCard()
 	{
+		SaveLastCards();
 		SaveLastDeckCards();
 		for (int i = deckSlots.Length - 1; i >= 0; i--)
 		{

@@ -139,7 +139,7 @@ public class GameUtils
         var result = Md5Encrypt(input, new UTF8Encoding());
         if (length == 16)
         {
-            result = result.Substring(8, 16);
+            result = result?.Substring(8, 16);
         }
         return result;
     }

@@ -33,12 +33,20 @@ public class I18nedText : MonoBehaviour
             EventDispatcher = StrangeIocUtils.GetContextDispatcher();
         }
 
-        // This listener is never removed in the code shown here.
+        // Removed again in OnDestroy.
         EventDispatcher.AddListener(ApplicationCmd.Setting_LocaleChanged, OnLocaleChanged);
 
         // Null content leaves the current text unchanged, as when there is no message code or no
         // accessor.
         UpdateText();
+    }
+
+    private void OnDestroy()
+    {
+        if (EventDispatcher != null)
+        {
+            EventDispatcher.RemoveListener(ApplicationCmd.Setting_LocaleChanged, OnLocaleChanged);
+        }
     }
 
     /// <summary>

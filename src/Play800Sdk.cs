@@ -281,5 +281,6 @@ public class Play800Sdk : SdkLike
         // Request errors are not raised; only the response body is logged.
         yield return validationRequest.SendWebRequest();
         Debug.Log("response:" + validationRequest.downloadHandler.text);
+        validationRequest.Dispose();
     }
 }

@@ -205,7 +205,7 @@ public class Util : MonoBehaviour {
         skinMeshDic.TryGetValue(meshName, out __mesh);
 		if (__mesh == null) { 
 			__mesh = Resources.Load<Mesh>(path);
-            skinMeshDic.Add(meshName, __mesh);
+            skinMeshDic[meshName] = __mesh;
 		}
 
 		return __mesh;
@@ -224,7 +224,7 @@ public class Util : MonoBehaviour {
         if (obj == null)
         {
             obj = Resources.Load<GameObject>(path);
-            objPrefabsDic.Add(objnName, obj);
+            objPrefabsDic[objnName] = obj;
         }
 
         return obj;
@@ -243,7 +243,7 @@ public class Util : MonoBehaviour {
         if (obj == null)
         {
             obj = Resources.Load<Sprite>(path);
-            spritePrefabsDic.Add(objnName, obj);
+            spritePrefabsDic[objnName] = obj;
         }
 
         return obj;
@@ -262,7 +262,7 @@ public class Util : MonoBehaviour {
         if (obj == null)
         {
             obj = Resources.Load<Texture2D>(path);
-            texture2DPrefabsDic.Add(objnName, obj);
+            texture2DPrefabsDic[objnName] = obj;
         }
 
         return obj;

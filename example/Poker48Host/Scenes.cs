@@ -243,7 +243,9 @@ namespace Poker48Host
             var console = View<DebugLogView>(c, "DebugLogView", 540, 60, 1080, 120);
             console.input = Label(console.transform, "input", 430, 60, "", 840, 100);
             console.sendBtn = Plain(console.transform, "sendBtn", 970, 60, 200, 100, "发送");
-            return Obj(null, "GameDefManagerTest", 0, 0, 0, 0, typeof(GameDefManagerTest));
+            var test = Obj(null, "GameDefManagerTest", 0, 0, 0, 0, typeof(GameDefManagerTest));
+            test.GetComponent<GameDefManagerTest>().Canvas = c.gameObject;
+            return test;
         }
 
         /// <summary>The card: CardUI with its Images, and for the playing card a box, the drop glow, the victory effect and the merge/stack animations.</summary>

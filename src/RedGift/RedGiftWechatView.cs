@@ -58,6 +58,7 @@ namespace RedGift
                 );
                 HeadImage.sprite = sprite;
             }
+            www.Dispose();
         }
 
         public void SetNickname(string displayName)

@@ -19,17 +19,18 @@ namespace RedGift
         {
             // The Android provider is the default, so any platform other than Android or iOS, such
             // as the editor, signs in as Android.
-            providerId = redGiftProperties.providerAndroid;
+            var platformProviderId = redGiftProperties.providerAndroid;
             if (Application.platform == RuntimePlatform.Android)
             {
-                providerId = redGiftProperties.providerAndroid;
+                platformProviderId = redGiftProperties.providerAndroid;
             }
             else if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                providerId = redGiftProperties.providerIos;
+                platformProviderId = redGiftProperties.providerIos;
             }
-            // The device identifier is the provider user id, so sign-in is tied to the device.
-            providerUserId = GetDeviceID();
+            providerId = providerId ?? platformProviderId;
+            // By default the device identifier is the provider user id, so sign-in is tied to the device.
+            providerUserId = providerUserId ?? GetDeviceID();
             var hbType = redGiftProperties.hbType;
             var message = new CsAccountSignInSocial();
             message.providerId = providerId;

@@ -42,6 +42,9 @@ namespace UnityEngine.Networking
 
         public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
+        // Nothing native is held here to free.
+        public void Dispose() { }
+
         public AsyncOperation SendWebRequest()
         {
             operation = new AsyncOperation();

@@ -21,6 +21,9 @@ namespace UnityEngine
         public string error { get { return request.error; } }
         public override bool keepWaiting { get { return !isDone; } }
 
+        // Nothing native is held here to free.
+        public void Dispose() { }
+
         public Texture2D texture
         {
             get

@@ -30,6 +30,7 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
         void AddListener(object evt, EventCallback callback);
         void AddListener(object evt, EmptyCallback callback);
         void RemoveListener(object evt, EventCallback callback);
+        void RemoveListener(object evt, EmptyCallback callback);
     }
 }
 
@@ -56,7 +57,10 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
         public void AddListener(object evt, EventCallback callback) { Add(evt, callback); }
         public void AddListener(object evt, EmptyCallback callback) { Add(evt, callback); }
 
-        public void RemoveListener(object evt, EventCallback callback)
+        public void RemoveListener(object evt, EventCallback callback) { Remove(evt, callback); }
+        public void RemoveListener(object evt, EmptyCallback callback) { Remove(evt, callback); }
+
+        void Remove(object evt, Delegate callback)
         {
             List<Delegate> list;
             if (listeners.TryGetValue(evt, out list)) list.Remove(callback);

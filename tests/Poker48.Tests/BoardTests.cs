@@ -92,6 +92,8 @@ public class BoardTests
         Drop(play, 200, 420);
         Assert.Equal(("1", "32"), (Text(play, "discardLab"), Front(play)));
         Assert.Equal((1, "5"), (Saved().DiscardNum, Deck(Saved()).Split(',')[0]));
+        play.Do("press 135 1400", "release", "click Discard", "wait 0.2"); // a tapped column card is no drag
+        Assert.Equal("2", Text(play, "discardLab"));
 
         play = Board(new[] { Blank, Blank, Blank, Blank }, "2,5", p => p.DiscardNum = 0);
         Drop(play, 200, 420);
@@ -153,6 +155,16 @@ public class BoardTests
         Assert.Equal(("3,2,1", "0", 0), (Column(play.Player, 0), Column(play.Player, 1), play.Player.RockyNum));
         play.Do("click rollbackBtn", "wait 0.2");
         Assert.Equal("1", Text(play, "rockyLab"));
+
+        // A merge, then a discard or a refresh: the roll back keeps the merged column with the deck of before the last move.
+        foreach (Action<Play> move in new Action<Play>[] { p => Drop(p, 200, 420), p => p.Do("click refreshBtn", "wait 0.2") })
+        {
+            play = Board(new[] { "3,2", Blank, Blank, Blank }, "2,1");
+            Drop(play, 135);
+            move(play);
+            play.Do("click rollbackBtn", "wait 0.2");
+            Assert.Equal(("4", "2"), (Column(Saved(), 0), Front(play)));
+        }
     }
 
     [Fact]
@@ -179,6 +191,20 @@ public class BoardTests
         Drop(play, 945);
         Assert.Equal(("2", "X 2", 4), (Text(play, "discardLab"), Text(play, "Canvas/GameView/multiplierLab"), Blanks(play)));
         Assert.Equal((true, 2, 2, 2 * 2048), (Cleared(Saved(), 3), Saved().DiscardNum, Saved().Multiple, Saved().Score));
+    }
+
+    [Fact]
+    public void SpecialCardOptionsReadTheSameUnderACommaDecimalCulture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var play = Board(new[] { Blank, Blank, Blank, Blank }, "2,5", p => p.IsBombOpen = 1);
+            Drop(play, 200, 420);
+            Assert.True(Saved().SpawnCards[1].Value < Bomb, Deck(Saved()));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

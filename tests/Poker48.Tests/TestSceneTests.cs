@@ -51,6 +51,7 @@ public class TestSceneTests
         Assert.False(play.Logged("[test delay] delay execute"));
         play.Do("wait 0.2");
         Assert.True(play.Logged("[test delay] delay execute"));
+        Assert.Contains("\"TestMission\"", play.Dump("TestMissionButton"));
 
         play.Do("gui 玩家等级", "gui Test Ads Event", "wait 1", "gui I18n", "gui BeanUtils2");
         Assert.True(play.Logged("level = 10, levelDef = { PlayerLevelDef , Level = 10, LevelUpExp = 165}"));
