@@ -25,10 +25,9 @@ namespace Zalrevik
             AndroidJavaObject applicationInfo =
                 pm.Call<AndroidJavaObject>("getApplicationInfo", packageName, GET_META_DATA);
 
-            // metaData is null if the manifest declares no meta-data, and the following call would
-            // then fail.
+            // metaData is null if the manifest declares no meta-data; the value is then null too.
             AndroidJavaObject bundle = applicationInfo.Get<AndroidJavaObject>("metaData");
-            AndroidJavaObject value = bundle.Call<AndroidJavaObject>("get", key);
+            AndroidJavaObject value = bundle?.Call<AndroidJavaObject>("get", key);
             if (value != null)
             {
                 return value.Call<string>("toString");

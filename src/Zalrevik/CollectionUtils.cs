@@ -148,23 +148,22 @@ namespace Zalrevik
 
 
         /// <summary>
-        /// No null check, unlike the IEnumerable overload; each entry is appended as a
-        /// DictionaryEntry.
+        /// No null check, unlike the IEnumerable overload; each entry is appended as key=value.
         /// </summary>
         public static string ToString(IDictionary o, string delimiter = ",")
         {
             var h = new StringBuilder();
             h.Append("[");
-            foreach (var o1 in o)
+            foreach (DictionaryEntry o1 in o)
             {
                 // The buffer holds more than "[" only after the first item, so the delimiter goes
-                // between items only. For example {1,2} gives "[1,2]".
+                // between items only. For example {a:1,b:2} gives "[a=1,b=2]".
                 if (h.Length > 1)
                 {
                     h.Append(delimiter);
                 }
 
-                h.Append(o1);
+                h.Append(o1.Key).Append('=').Append(o1.Value);
             }
 
             h.Append("]");

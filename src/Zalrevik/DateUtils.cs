@@ -5,8 +5,7 @@ namespace Zalrevik
     public static class DateUtils
     {
         /// <summary>
-        /// The epoch has DateTimeKind.Unspecified, so subtracting a Local time gives a value
-        /// shifted by the UTC offset.
+        /// The epoch is UTC; a time is turned to UTC before it is subtracted.
         /// </summary>
         private static readonly System.DateTime Jan1st1970 = new System.DateTime(1970, 01, 01, 0, 0, 0);
 
@@ -21,7 +20,7 @@ namespace Zalrevik
 
         public static long GetTimeMillis(System.DateTime dateTime)
         {
-            return (long) (dateTime - Jan1st1970).TotalMilliseconds;
+            return (long) (dateTime.ToUniversalTime() - Jan1st1970).TotalMilliseconds;
         }
 
         public static System.DateTime FromTimeMillis(long timeMillis)
@@ -36,12 +35,11 @@ namespace Zalrevik
         }
 
         /// <summary>
-        /// Compares the UTC date from the timestamp against the local date, so results near
-        /// midnight depend on the time zone.
+        /// Compares the local date of the timestamp against the local date.
         /// </summary>
         public static bool IsToday(long timestamp)
         {
-            return IsToday(FromTimeMillis(timestamp));
+            return IsToday(FromTimeMillis(timestamp).ToLocalTime());
         }
 
         public static bool IsToday(System.DateTime paramDateTime)

@@ -105,9 +105,8 @@ namespace Zalrevik {
         }
 
         /// <summary>
-        /// Each layer's section prints resolved values, not the layer's own. A key that is
-        /// overridden shows the winning value in every section. The result section lists the sorted
-        /// union of all keys.
+        /// Each layer's section prints the layer's own values. The result section lists the sorted
+        /// union of all keys with their resolved values.
         /// </summary>
         private static void Dump(StandardEnvironment environment) {
     
@@ -129,7 +128,7 @@ namespace Zalrevik {
                 if (propertySource is EnumerablePropertySource) {
                     sb.AppendFormat("#################  {0} ################# \n", propertySource.Name);
                     foreach (var propertyName in ((EnumerablePropertySource) propertySource).GetPropertyNames()) {
-                        sb.AppendFormat("{0} = {1}\n", propertyName, environment.GetProperty(propertyName));
+                        sb.AppendFormat("{0} = {1}\n", propertyName, propertySource.GetProperty(propertyName));
                     }
                     sb.Append("\n\n");
                 }

@@ -33,8 +33,9 @@ namespace Zalrevik
 
             foreach (var propertyInfo in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
+                // Indexed properties have no value without index arguments, so they are skipped.
+                if (propertyInfo.GetIndexParameters().Length > 0) continue;
                 var name = propertyInfo.Name;
-                // Indexed properties throw here because no index arguments are passed.
                 var fieldValue = propertyInfo.GetValue(_obj, null);
                 AppendField(name, fieldValue);
             }
@@ -44,10 +45,9 @@ namespace Zalrevik
 
         private void AppendField(String name, object value)
         {
-            // The counter goes up before the test, so it is always greater than 0 and every field,
-            // the first included, is preceded by ", ".
+            // The counter goes up before the test, so every field after the first is preceded by ", ".
             _nAppendFields++;
-            if (_nAppendFields > 0)
+            if (_nAppendFields > 1)
             {
                 _buff.Append(", ");
             }

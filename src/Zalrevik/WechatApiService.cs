@@ -9,23 +9,31 @@ namespace Zalrevik
     /// </summary>
     internal class WechatApiService
     {
-        private WechatRestTemplate _restTemplate;
+        private WechatRestTemplate _restTemplate = new WechatRestTemplate();
 
         // https://api.weixin.qq.com/sns/oauth2/access_token?appid=APPID&secret=SECRET&code=CODE&grant_type=authorization_code
         public void ExchangeAccessTokenAsync(string code, System.Action<WechatResponse> onSuccess)
         {
             IDictionary<string, object> parameters = new Dictionary<string, object>();
-            parameters["appid"] = "appId";
-            parameters["secret"] = "appSecret";
+            parameters["appid"] = Env.Get("social.wechat.app-id");
+            parameters["secret"] = Env.Get("social.wechat.app-secret");
             parameters["code"] = code;
             parameters["grant_type"] = "authorization_code";
 
             // An exception thrown inside the thread, whether from the request or from JSON
-            // decoding, never reaches onSuccess or the caller.
+            // decoding, reaches onSuccess as a failed response (errcode -1, its message as errmsg).
             new Thread(delegate()
             {
-                var response = new WechatResponse(WechatUtils.decodeValues(_restTemplate.GetForString(
-                    "https://api.weixin.qq.com/sns/oauth2/access_token", parameters)));
+                WechatResponse response;
+                try
+                {
+                    response = new WechatResponse(WechatUtils.decodeValues(_restTemplate.GetForString(
+                        "https://api.weixin.qq.com/sns/oauth2/access_token", parameters)));
+                }
+                catch (System.Exception e)
+                {
+                    response = new WechatResponse(new Dictionary<string, object> {{"errcode", -1}, {"errmsg", e.Message}});
+                }
                 
                 onSuccess(response);
             }).Start();
@@ -41,8 +49,16 @@ namespace Zalrevik
             // Same threading rules as ExchangeAccessTokenAsync.
             new Thread(delegate()
             {
-                var response = new WechatResponse(WechatUtils.decodeValues(_restTemplate.GetForString(
-                    "https://api.weixin.qq.com/sns/userinfo", parameters)));
+                WechatResponse response;
+                try
+                {
+                    response = new WechatResponse(WechatUtils.decodeValues(_restTemplate.GetForString(
+                        "https://api.weixin.qq.com/sns/userinfo", parameters)));
+                }
+                catch (System.Exception e)
+                {
+                    response = new WechatResponse(new Dictionary<string, object> {{"errcode", -1}, {"errmsg", e.Message}});
+                }
 
                 onSuccess(response);
             }).Start();

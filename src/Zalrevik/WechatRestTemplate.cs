@@ -6,7 +6,8 @@ using System.Text;
 namespace Zalrevik
 {
     /// <summary>
-    /// Performs a blocking GET and returns the whole body decoded as UTF-8.
+    /// Performs a blocking GET, with uriVariables as the query, and returns the whole body decoded
+    /// as UTF-8.
     /// </summary>
     internal class WechatRestTemplate
     {
@@ -14,13 +15,21 @@ namespace Zalrevik
 
         public string GetForString(string url, IDictionary<string, object> uriVariables)
         {
-            HttpWebRequest request = (HttpWebRequest) WebRequest.Create(url);
-            // HttpWebRequest.Timeout is measured in milliseconds, so the value of 10 means 10 ms.
-            request.Timeout = this._timeout;
-            request.Method = "";
+            var query = new StringBuilder();
+            foreach (var variable in uriVariables)
+            {
+                query.Append(query.Length == 0 ? "?" : "&").Append(variable.Key).Append('=')
+                    .Append(System.Uri.EscapeDataString(System.Convert.ToString(variable.Value)));
+            }
 
-            HttpWebResponse response = (HttpWebResponse) request.GetResponse();
-            Stream stream = response.GetResponseStream();
+            HttpWebRequest request = (HttpWebRequest) WebRequest.Create(url + query);
+            // _timeout is in seconds; HttpWebRequest.Timeout is measured in milliseconds.
+            request.Timeout = this._timeout * 1000;
+            request.Method = "GET";
+
+            // Disposed when the method ends, so an error while reading still closes them.
+            using HttpWebResponse response = (HttpWebResponse) request.GetResponse();
+            using Stream stream = response.GetResponseStream();
             byte[] buffer = new byte[2048];
             MemoryStream memoryStream = new MemoryStream();
             int receivedBytes = -1;

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Xunit;
 using Zalrevik.Shell;
 
@@ -33,5 +35,34 @@ public class CmdParserTests
     public void AnUnclosedQuoteRaisesShellException()
     {
         Assert.Throws<ShellException>(() => new CmdParser().Parse("say \"unclosed text"));
+    }
+}
+
+public class ZalrevikUtilsTests
+{
+    [Fact]
+    public void LocalTimesKeepTheirDayAndInstantAheadOfUtc()
+    {
+        var tz = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai"); // UTC+8: 01:00 there is still yesterday in UTC
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            var early = DateTime.Today.AddHours(1);
+            var millis = new DateTimeOffset(early).ToUnixTimeMilliseconds();
+            Assert.True(Zalrevik.DateUtils.IsToday(millis));
+            Assert.Equal(millis, Zalrevik.DateUtils.GetTimeMillis(early));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void ReflectionToStringSkipsAnIndexer()
+    {
+        Assert.EndsWith("Count = 1}", Zalrevik.ObjectUtils.ToStringReflection(new List<int> { 7 }));
     }
 }

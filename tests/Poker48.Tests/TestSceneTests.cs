@@ -17,15 +17,16 @@ public class TestSceneTests
     {
         var play = Play.NewPlayer("test");
         // A value-type argument that is missing or does not parse fails the command: nothing is set.
-        foreach (var line in new[] { "no-such 2", "set-level 3", "set-score 120", "set-level abc", "set-level", "set-score abc", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101" })
+        foreach (var line in new[] { "no-such 2", "set-level 3", "set-score 120", "set-level abc", "set-level", "set-score abc", "set-undo 4", "set-rocky 5", "set-discard 6", "level 2", "option 1101", "say \"unclosed" })
             Gm(play, line);
 
         Assert.True(play.Logged("[Shell] Evaluate level = 3."));
         Assert.False(play.Logged("[Shell] Evaluate level = 0."));
         Assert.True(play.Logged("[Shell] Invoke Error System.ArgumentException"));
-        Assert.True(play.Logged("[Shell] Evaluate level 2 = { PlayerLevelDef , Level = 2, LevelUpExp = 45}"));
+        Assert.True(play.Logged("[Shell] Evaluate level 2 = { PlayerLevelDef Level = 2, LevelUpExp = 45}"));
         Assert.True(play.Logged("[Shell] Evaluate option 1101 = 3."));
         Assert.True(play.Logged("[Shell] Not found cmd handler no-such"));
+        Assert.True(play.Logged("[Shell] Evaluate cmd error not found end quotation"));
         Assert.True(play.Logged("[Shell] Parse Arg Error System.FormatException"));
 
         var again = Play.Restart("test");
@@ -44,7 +45,7 @@ public class TestSceneTests
 
         play.Do("gui env", "gui sdk", "gui delay", "wait 1.9");
         Assert.True(play.Logged("[TEST] Env app-name = Poker48"));
-        Assert.True(play.Logged("[TEST] properties { ReYunProperties , AppKey = fake-reyun-app-key"));
+        Assert.True(play.Logged("[TEST] properties { ReYunProperties AppKey = fake-reyun-app-key"));
         Assert.True(play.Logged("Cards [Normal#5,Bomb#1,Bomb#2]"));
         Assert.True(play.Logged("[TalkingData] OnLogin"));
         Assert.True(play.Logged("[test delay] delay start"));
@@ -53,11 +54,11 @@ public class TestSceneTests
         Assert.True(play.Logged("[test delay] delay execute"));
 
         play.Do("gui 玩家等级", "gui Test Ads Event", "wait 1", "gui I18n", "gui BeanUtils2");
-        Assert.True(play.Logged("level = 10, levelDef = { PlayerLevelDef , Level = 10, LevelUpExp = 165}"));
+        Assert.True(play.Logged("level = 10, levelDef = { PlayerLevelDef Level = 10, LevelUpExp = 165}"));
         Assert.True(play.Logged("reply {\"type\":\"system_client_report\""));
         Assert.True(play.Logged("[i18n] zh-TW -- common_collect -- 领取"));
         Assert.True(play.Logged("[i18n] en -- common_collect -- Collect"));
-        Assert.True(play.Logged("[TEST] BeanUtils2{ MissionDef , id = 1}"));
+        Assert.True(play.Logged("[TEST] BeanUtils2{ MissionDef id = 1}"));
     }
 
     [Fact]

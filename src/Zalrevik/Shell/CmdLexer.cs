@@ -99,9 +99,9 @@ namespace Zalrevik.Shell
                 }
             }
 
-            // If the input ends inside a quote, the last character read is not a quote, so this
-            // throws.
-            if (isQuotation && curchar != keyDoubleQ)
+            // If the input ends inside a quote, the last character read is not a quote, or is the
+            // opening quote itself, so this throws.
+            if (isQuotation && (curchar != keyDoubleQ || curcharpos == quotationStart))
             {
                 throw new ShellException("not found end quotation startPos:" + quotationStart);
             }

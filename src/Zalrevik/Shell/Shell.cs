@@ -59,7 +59,15 @@ namespace Zalrevik.Shell
             }
 
             var parser = new CmdParser();
-            var cmd = parser.Parse(input);
+            Cmd cmd;
+            try
+            {
+                cmd = parser.Parse(input);
+            }
+            catch (ShellException e)
+            {
+                return e;
+            }
             if (cmd == null)
             {
                 return NoInput;
