@@ -1,4 +1,4 @@
-// Namespaces that files import but that hold nothing they use (shared/GAPS.md part C).
+// Namespaces that files import but that hold nothing they use.
 namespace Data { }
 namespace LSModels { }
 namespace Attachments.Service { }

@@ -12,9 +12,6 @@ namespace Zalrevik
     /// </summary>
     public static class CollectionUtils
     {
-        /// <summary>
-        /// Not referenced by any shown method.
-        /// </summary>
         private const int SHUFFLE_THRESHOLD = 5;
 
         /// <summary>

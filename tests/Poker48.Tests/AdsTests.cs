@@ -10,7 +10,7 @@ using strange.extensions.dispatcher.eventdispatcher.impl;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Ads, analytics SDKs and Play800 reports (issue 8). Settings are switched through an environment layer.</summary>
+/// <summary>Ads, analytics SDKs and Play800 reports. Settings are switched through an environment layer.</summary>
 public class AdsTests : IDisposable
 {
     private static readonly Hashtable Settings = new Hashtable();

@@ -3,8 +3,8 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 4, the board: each job played through the main scene as a new user would (press, move, release, click, dump),
-/// checked on the screen and in the saved player; then the rules the jobs rest on. Boards start from a saved player.
+/// The board: each move played through the main scene as a new user would (press, move, release, click, dump),
+/// checked on the screen and in the saved player; then the rules those moves rest on. Boards start from a saved player.
 /// Cards are written as saved: "3,2" is a column of 8 under 4 (number n shows 2^n; type in the bits from 8; 0 a blank base).
 /// </summary>
 public class BoardTests

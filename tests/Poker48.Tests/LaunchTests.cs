@@ -5,7 +5,7 @@ using Xunit;
 using Zalrevik;
 
 /// <summary>
-/// The game starts (issue 3): the main scene wakes Poker48Root, the start screen shows the saved player and keeps the
+/// The game starts: the main scene wakes Poker48Root, the start screen shows the saved player and keeps the
 /// music choice; the environment's layers.
 /// </summary>
 public class LaunchTests

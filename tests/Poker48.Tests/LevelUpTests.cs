@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5, the level-up flow: each test starts from a saved player one merge short of what it needs
+/// The level-up flow: each test starts from a saved player one merge short of what it needs
 /// (a 3 on column 1, the deck's front card a 3) and plays that merge through the main scene.
 /// </summary>
 public class LevelUpTests

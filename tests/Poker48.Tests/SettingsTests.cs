@@ -5,7 +5,7 @@ using Zalrevik;
 using Zalrevik.I18n;
 
 /// <summary>
-/// Settings and languages (issue 7), driven through the test scene's developer panel and the context dispatcher.
+/// Settings and languages, driven through the test scene's developer panel and the context dispatcher.
 /// </summary>
 public class SettingsTests
 {

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 
 /// <summary>
-/// The skin screen (issue 6), from the start screen's skin button. Skin.json: 1001 level 1, 1002 level 4,
+/// The skin screen, from the start screen's skin button. Skin.json: 1001 level 1, 1002 level 4,
 /// 1003 score 2000, 1004 level 8 with a rewarded ad, 1005 score 10000, 1006 level 12.
 /// </summary>
 public class SkinTests

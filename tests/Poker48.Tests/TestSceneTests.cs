@@ -3,7 +3,7 @@ using Xunit;
 using Zalrevik.Shell;
 
 /// <summary>
-/// The host's test scene (issue 12): the GM console, the developer panel and the I18n test view.
+/// The host's test scene: the GM console, the developer panel and the I18n test view.
 /// </summary>
 public class TestSceneTests
 {

@@ -6,7 +6,7 @@ using WechatSdk;
 using Xunit;
 
 /// <summary>
-/// Linking WeChat (issue 11): the gem view's connect button, the WeChat helper behind the Android bridge, the server's link.
+/// Linking WeChat: the gem view's connect button, the WeChat helper behind the Android bridge, the server's link.
 /// </summary>
 public class WechatTests
 {
