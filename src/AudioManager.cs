@@ -8,7 +8,7 @@ public class AudioManager : MonoBehaviour
 {
     static AudioManager instance;
 
-    bool isPlayMusic;
+    bool isMute;
     [HideInInspector]
     public bool isMuteBgm = false; 
 
@@ -47,9 +47,9 @@ public class AudioManager : MonoBehaviour
     {
         instance = this;
 
-        // isPlayMusic is true when music is off: DoMute pauses on true and effects play only on
+        // True when music is off: DoMute pauses on true and effects play only on
         // false. A stored 0 reads as true here.
-        isPlayMusic = (PlayerPrefs.GetInt("isPlayMusic", 0) == 0) ? true : false;
+        isMute = (PlayerPrefs.GetInt("isPlayMusic", 0) == 0) ? true : false;
 
         // Needs an AudioSource on the main camera, or this throws.
         bgmAudioSource = Camera.main.GetComponent<AudioSource>();
@@ -59,13 +59,13 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// True when music is off, the same as isPlayMusic.
+    /// True when music is off.
     /// </summary>
     public bool IsMute
     {
         get
         { 
-            return isPlayMusic;
+            return isMute;
         }
     }
 
@@ -75,9 +75,9 @@ public class AudioManager : MonoBehaviour
         
         clipTimePlayArr = new List<VoiceLimitation>(); 
 
-        // Passing isPlayMusic inverts the Awake value. After Start, a stored 0 leaves music
+        // Passing isMute inverts the Awake value. After Start, a stored 0 leaves music
         // playing, a stored 1 leaves it paused, and the pref keeps its value.
-        SwitchMuteState (isPlayMusic);
+        SwitchMuteState (isMute);
     }
 
     /// <summary>
@@ -102,13 +102,13 @@ public class AudioManager : MonoBehaviour
 
     public void SwitchMuteState(bool isOn)
     {
-        isPlayMusic = !isOn;
+        isMute = !isOn;
         PlayerPrefs.SetInt("isPlayMusic", isOn ? 0 : 1);
         DoMute ();
     }
 
     void DoMute(){
-        if(isPlayMusic)
+        if(isMute)
             bgmAudioSource.Pause ();
         else
             bgmAudioSource.Play ();
@@ -121,7 +121,7 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void PlayEffectSound(AudioClip clip)
     {
-		if (!isPlayMusic) 
+		if (!isMute) 
 		{
             if (clipTimePlayArr != null && clipTimePlayArr.FindIndex(x => x.Clip == clip) >= 0)
             {
@@ -142,7 +142,7 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public void ChangeBgm(AudioClip bgm, bool bgmIsMute = true, float volume = 1f)
 	{
-		if (!isPlayMusic) 
+		if (!isMute) 
 		{
 			isMuteBgm = bgmIsMute;
 

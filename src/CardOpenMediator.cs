@@ -21,8 +21,8 @@ public class CardOpenMediator : EventMediator
         // Init must run before the close listener is added, because it is Init that creates the
         // Button.
         view.Init();
-        view.dispatcher.AddListener("Click_Close", OnClose);
-        dispatcher.AddListener(ApplicationCmd.MainGame_ShowCardOpenUI, OnStartGame);
+        view.dispatcher.AddListener(CardOpenView.Event_Click_Close, OnClose);
+        dispatcher.AddListener(ApplicationCmd.MainGame_ShowCardOpenUI, OnShowView);
     }
 
     private void OnClose()
@@ -33,7 +33,7 @@ public class CardOpenMediator : EventMediator
     /// <summary>
     /// The payload data must be a boxed CardType; any other type throws an invalid cast.
     /// </summary>
-    private void OnStartGame(IEvent payload)
+    private void OnShowView(IEvent payload)
     {
         view.OnShow((CardType)payload.data);
     }

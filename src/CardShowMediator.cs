@@ -19,8 +19,8 @@ public class CardShowMediator : EventMediator
     public override void OnRegister()
     {
         view.Init();
-        view.dispatcher.AddListener("Click_Close", OnClose);
-        dispatcher.AddListener(ApplicationCmd.MainGame_ShowCardUI, OnStartGame);
+        view.dispatcher.AddListener(CardShowView.Event_Click_Close, OnClose);
+        dispatcher.AddListener(ApplicationCmd.MainGame_ShowCardUI, OnShowView);
     }
 
     private void OnClose()
@@ -28,7 +28,7 @@ public class CardShowMediator : EventMediator
         dispatcher.Dispatch(ApplicationCmd.MainGame_CloseLevelUp_AD);
     }
 
-    private void OnStartGame(IEvent payload)
+    private void OnShowView(IEvent payload)
     {
         // The payload data must be a boxed CardType, or the cast throws.
         view.OnShow((CardType)payload.data);

@@ -85,7 +85,7 @@ public class CardUI : MonoBehaviour
         }
         // The animation speeds up with each chain step, for example multiplier 3 gives 1.06; a
         // bomb or clear-all sets it to 1.5 instead.
-        float spp = speed + 0.02f * multiplier;
+        float animSpeed = speed + 0.02f * multiplier;
         if (Index >= 0)
         {
             AudioManager.Instance.PlayEffectSound(AudioManager.Instance.FuseClip);
@@ -93,11 +93,11 @@ public class CardUI : MonoBehaviour
             if (isAllClear || isBomb)
             {
                 PlayEffect();
-                spp = 1.5f;
+                animSpeed = 1.5f;
             }
             foreach (AnimationState state in anim)
             {
-                state.speed = spp;
+                state.speed = animSpeed;
             }
         }
         else

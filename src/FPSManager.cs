@@ -53,13 +53,13 @@ public class FPSManager : MonoBehaviour {
     {
         if (isShowFPS == 1)
         { 
-            GUIStyle bb = new GUIStyle();
+            GUIStyle style = new GUIStyle();
 
-            bb.normal.background = null;   
-            bb.normal.textColor = new Color(1.0f, 0.5f, 0.0f);
-            bb.fontSize = 40;
+            style.normal.background = null;   
+            style.normal.textColor = new Color(1.0f, 0.5f, 0.0f);
+            style.fontSize = 40;
 
-            GUI.Label(new Rect(Screen.width / 2 - 120, 200, 200, 200), "FPS: " + m_FPS, bb); 
+            GUI.Label(new Rect(Screen.width / 2 - 120, 200, 200, 200), "FPS: " + m_FPS, style); 
         }
 
     }

@@ -335,7 +335,7 @@ public class GameMediator : EventMediator
 
 	bool isOpenLevelUp = false;
 	/// <summary>
-	/// The order matters here. isOpenLevelUp is set first, and CheckBuffOpen or CheckNewSkinOPne
+	/// The order matters here. isOpenLevelUp is set first, and CheckBuffOpen or CheckNewSkinOpen
 	/// clear it when they show their own popup. The level-up UI is then dispatched directly only if
 	/// neither did; otherwise OpenLvUpUI shows it when that popup closes.
 	/// </summary>
@@ -349,14 +349,14 @@ public class GameMediator : EventMediator
 		CheckBuffOpen();
 
 		//检查是否开启新的皮肤
-		CheckNewSkinOPne(1);
+		CheckNewSkinOpen(1);
 
 		CheckOpenLvUpdate();
 	}
 
 	private void ChangeHighScore()
 	{
-		CheckNewSkinOPne(2);
+		CheckNewSkinOpen(2);
 	}
 
 
@@ -456,7 +456,7 @@ public class GameMediator : EventMediator
 
 
 
-	public void CheckNewSkinOPne(int type)
+	public void CheckNewSkinOpen(int type)
 	{
 		
 		// type 1 compares unlockParameter against Level, and type 2 compares it against
@@ -599,9 +599,9 @@ public class GameMediator : EventMediator
 	{
 		// Random.Range with int arguments returns 0..9999, and the test is <=. An option of "0.05"
 		// becomes 500, so it matches 501 rolls out of 10000. The type must also be unlocked.
-		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1105), CultureInfo.InvariantCulture) * 10000);
-		if (randomNumer <= bombSourse && model.Player.IsBombOpen == 1)
+		int randomNumber = UnityEngine.Random.Range(0, 10000);
+		int threshold = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1105), CultureInfo.InvariantCulture) * 10000);
+		if (randomNumber <= threshold && model.Player.IsBombOpen == 1)
 		{
 			return true;
 		}
@@ -610,9 +610,9 @@ public class GameMediator : EventMediator
 
 	bool isRevocation()
 	{
-		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1106), CultureInfo.InvariantCulture) * 10000);
-		if (randomNumer <= bombSourse && model.Player.IsRockyOpen == 1)
+		int randomNumber = UnityEngine.Random.Range(0, 10000);
+		int threshold = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1106), CultureInfo.InvariantCulture) * 10000);
+		if (randomNumber <= threshold && model.Player.IsRockyOpen == 1)
 		{
 			return true;
 		}
@@ -621,9 +621,9 @@ public class GameMediator : EventMediator
 
 	bool isSwitch()
 	{
-		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1107), CultureInfo.InvariantCulture) * 10000);
-		if (randomNumer <= bombSourse && model.Player.IsUndoOpen == 1)
+		int randomNumber = UnityEngine.Random.Range(0, 10000);
+		int threshold = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1107), CultureInfo.InvariantCulture) * 10000);
+		if (randomNumber <= threshold && model.Player.IsUndoOpen == 1)
 		{
 			return true;
 		}
@@ -632,9 +632,9 @@ public class GameMediator : EventMediator
 
 	bool isWild()
 	{
-		int randomNumer = UnityEngine.Random.Range(0, 10000);
-		int bombSourse = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1108), CultureInfo.InvariantCulture) * 10000);
-		if (randomNumer <= bombSourse && model.Player.IsWildOpen == 1)
+		int randomNumber = UnityEngine.Random.Range(0, 10000);
+		int threshold = Mathf.RoundToInt(float.Parse(GameDefManager.INSTANCE.GetGameOptionString(1108), CultureInfo.InvariantCulture) * 10000);
+		if (randomNumber <= threshold && model.Player.IsWildOpen == 1)
 		{
 			return true;
 		}
@@ -1174,11 +1174,11 @@ public class GameMediator : EventMediator
 				}
 				else
 				{
-					CardUI firstCard = cardUISlot.Cards[cardUI.Index - 1];
-					if (firstCard != null && cardUI != firstCard)
+					CardUI previousCard = cardUISlot.Cards[cardUI.Index - 1];
+					if (previousCard != null && cardUI != previousCard)
 					{
 						cardUI.CheckSerial();
-						cardUI.CheckMergeCard(firstCard, false);
+						cardUI.CheckMergeCard(previousCard, false);
 					}
 				}
 

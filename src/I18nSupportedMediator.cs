@@ -49,12 +49,12 @@ public class I18nSupportedMediator : EventMediator
 
             if (_localeChangedSupport)
             {
-                // The event data must be the locale string; OnLocaleChanged0 casts it.
-                dispatcher.AddListener(ApplicationCmd.Setting_LocaleChanged, OnLocaleChanged0);
+                // The event data must be the locale string; OnLocaleChangedEvent casts it.
+                dispatcher.AddListener(ApplicationCmd.Setting_LocaleChanged, OnLocaleChangedEvent);
             }
             else
             {
-                dispatcher.RemoveListener(ApplicationCmd.Setting_LocaleChanged, OnLocaleChanged0);
+                dispatcher.RemoveListener(ApplicationCmd.Setting_LocaleChanged, OnLocaleChangedEvent);
             }
         }
     }
@@ -63,7 +63,7 @@ public class I18nSupportedMediator : EventMediator
     /// The bound labels are updated before the subclass hook runs, so the hook already sees the new
     /// texts.
     /// </summary>
-    private void OnLocaleChanged0(IEvent e)
+    private void OnLocaleChangedEvent(IEvent e)
     {
         UpdateLabelTexts();
         OnLocaleChanged((string)e.data);

@@ -61,9 +61,9 @@ public class Play800Sdk : SdkLike
     {
         try
         {
-            AndroidJavaObject AndroidJavaObject_jiChuJianAZ = getApplicationContext();
+            AndroidJavaObject context = getApplicationContext();
             string value = new AndroidJavaClass("android.content.Context").GetStatic<string>("TELEPHONY_SERVICE");
-            string imei = AndroidJavaObject_jiChuJianAZ.Call<AndroidJavaObject>("getSystemService", value).Call<string>("getDeviceId");
+            string imei = context.Call<AndroidJavaObject>("getSystemService", value).Call<string>("getDeviceId");
             Debug.Log(imei);
             return imei;
         }
@@ -277,10 +277,10 @@ public class Play800Sdk : SdkLike
             url = url.Substring(0, url.Length - 1);
         }
         Debug.Log("send play800 request:" + url);
-        UnityWebRequest validationRequest = UnityWebRequest.Get(url);
+        UnityWebRequest request = UnityWebRequest.Get(url);
         // Request errors are not raised; only the response body is logged.
-        yield return validationRequest.SendWebRequest();
-        Debug.Log("response:" + validationRequest.downloadHandler.text);
-        validationRequest.Dispose();
+        yield return request.SendWebRequest();
+        Debug.Log("response:" + request.downloadHandler.text);
+        request.Dispose();
     }
 }

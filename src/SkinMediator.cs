@@ -191,8 +191,8 @@ public class SkinMediator : EventMediator
         {
             view.skinsScroll.GetComponent<ScrollRect>().vertical = true;
             // Example: 10 skins give 4 rows, 4*252 + 3*25 = 1083 pixels tall.
-            int content_col = Mathf.CeilToInt(skindefs.Count() / 3f);
-            float size_Y = content_col * contentSize_Y + (content_col - 1) * contentSpacing_Y;
+            int content_row = Mathf.CeilToInt(skindefs.Count() / 3f);
+            float size_Y = content_row * contentSize_Y + (content_row - 1) * contentSpacing_Y;
             float size_X = view.skinsContent.GetComponent<RectTransform>().sizeDelta.x;
 
             view.skinsContent.GetComponent<RectTransform>().sizeDelta = new Vector2(size_X, size_Y);

@@ -16,7 +16,7 @@ public class StartView : View
 
     //界面对象组件
     public Text hightScoreLab;
-    private GameObject startText;
+    private GameObject startBtn;
     public GameObject redPacketBtn;
     public GameObject skinBtn;
     public GameObject musicBtn;
@@ -30,9 +30,9 @@ public class StartView : View
     {
         // Looked up by the child name "StartBtn". If that child is renamed, Find returns null and
         // .gameObject throws.
-        startText = gameObject.transform.Find("StartBtn").gameObject;
+        startBtn = gameObject.transform.Find("StartBtn").gameObject;
 
-        startText.AddComponent<Button>().onClick.AddListener(OnStartGame);
+        startBtn.AddComponent<Button>().onClick.AddListener(OnStartGame);
 
         redPacketBtn.AddComponent<Button>().onClick.AddListener(OnRedPacket);
 
@@ -81,11 +81,11 @@ public class StartView : View
 
     public void UpdateMusicStage()
     {
-        // isOpen holds IsMute: muted shows "muteImg", unmuted shows "muteImg1".
-        bool isOpen = AudioManager.Instance.IsMute;
+        // Muted shows "muteImg", unmuted shows "muteImg1".
+        bool isMute = AudioManager.Instance.IsMute;
 
         string imgName = "muteImg1";
-        if(isOpen)
+        if(isMute)
         {
             imgName = "muteImg";
         }

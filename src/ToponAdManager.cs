@@ -25,7 +25,7 @@ public class ToponAdManager :AdsServiceLike
     private string _anyThinkAdsAppKey = "YOUR_TOPON_APP_KEY";
     private float _checkReloadRewardVideoTime = 30;
     private float _loadRewardVideoTime;
-	private RewardedVideokListener _rewardedVideoListener;
+	private RewardedVideoListener _rewardedVideoListener;
 	private NativeAdListener _nativeAdListener;
     private InterstitialAdListener _interstitialAdListener;
 
@@ -169,11 +169,11 @@ public class ToponAdManager :AdsServiceLike
 	* 激励视频
 	* ================================================
 	*/
-    private class RewardedVideokListener : ATRewardedVideoListener
+    private class RewardedVideoListener : ATRewardedVideoListener
     {
 		private readonly ToponAdManager _adManager;
 
-		public RewardedVideokListener(ToponAdManager adManager)
+		public RewardedVideoListener(ToponAdManager adManager)
 		{
 			_adManager = adManager;
 		}
@@ -650,7 +650,7 @@ public class ToponAdManager :AdsServiceLike
 	{
 		if (_rewardedVideoListener == null)
 		{
-			_rewardedVideoListener = new RewardedVideokListener(this);
+			_rewardedVideoListener = new RewardedVideoListener(this);
 			Debug.Log ("[Ad.RV] Developer init video....unitId:" + mPlacementId_rewardVideo_all);
 			ATRewardedVideo.Instance.setListener (_rewardedVideoListener); 
 			// The listener and per-network settings are registered only on the first load. Later
@@ -737,7 +737,7 @@ public class ToponAdManager :AdsServiceLike
 
     string curInterstitial = "";
 
-    public void LoadInterstitialAd(string unityid)
+    public void LoadInterstitialAd(string placementId)
     {
         if (_interstitialAdListener == null)
         {
@@ -749,7 +749,7 @@ public class ToponAdManager :AdsServiceLike
         localExtra.Add("sex", "lady");
         localExtra.Add("interstitial", "3");
         Debug.LogFormat("[Ad.IA] loadInterstitialAd.");
-        ATInterstitialAd.Instance.loadInterstitialAd(unityid, localExtra);
+        ATInterstitialAd.Instance.loadInterstitialAd(placementId, localExtra);
     }
 
     private bool isShowInterstitial;
@@ -857,75 +857,75 @@ public class ToponAdManager :AdsServiceLike
 
 		// The rect is given in screen pixels. x and y are the view's top-left position, passed
 		// straight to the parent item property.
-		int pW = (int)nativeAdRect.x;//父控件展示区域
+		int parentX = (int)nativeAdRect.x;//父控件展示区域
 
-		int pH = (int)nativeAdRect.y;
+		int parentY = (int)nativeAdRect.y;
 		int width = (int)nativeAdRect.width;
 		int height = (int)nativeAdRect.height;
 
-		int onwW = pW;//子控件展示区域
-		int onwH = pH;
+		int x = parentX;//子控件展示区域
+		int y = parentY;
 		int w = width;
 		int h = height;
-		int g = 17;
+		int textSize = 17;
 
 		//父控件layout
-		nativeAdConfiguration.parentProperty = new ATNativeItemProperty(onwW, onwH, w, h, bgColor, btnColor, g);
+		nativeAdConfiguration.parentProperty = new ATNativeItemProperty(x, y, w, h, bgColor, btnColor, textSize);
 
 		//广告logo区域
-		onwW = 0;
-		onwH = 0;
+		x = 0;
+		y = 0;
 		w = 0;
 		h = 0;
-		g = 17;
-		nativeAdConfiguration.adLogoProperty = new ATNativeItemProperty(onwW, onwH, w, h, bgColor, btnColor, g);
+		textSize = 17;
+		nativeAdConfiguration.adLogoProperty = new ATNativeItemProperty(x, y, w, h, bgColor, btnColor, textSize);
 
 		//应用图标区域
-		onwW = 0; //相对于父控件的左上角
-		onwH = 0; //相对于父控件的左上角
+		x = 0; //相对于父控件的左上角
+		y = 0; //相对于父控件的左上角
 		w = 0;
 		h = 0;
-		g = 17;
-		nativeAdConfiguration.appIconProperty = new ATNativeItemProperty(onwW, onwH, w, h, bgColor, btnColor, g);
+		textSize = 17;
+		nativeAdConfiguration.appIconProperty = new ATNativeItemProperty(x, y, w, h, bgColor, btnColor, textSize);
 
 
 		//下载控件
-		onwW = 0;
+		x = 0;
 		// The button sits 245 px above the bottom edge and is centred across. For a 600-wide rect,
-		// onwW = (600-450)/2 = 75. Rects narrower than 450 give a negative x, and ones shorter
+		// x = (600-450)/2 = 75. Rects narrower than 450 give a negative x, and ones shorter
 		// than 245 give a negative y.
-		onwH = (int) (height - 245);
+		y = (int) (height - 245);
 		w = 450;
 		h = 100;
 		//按钮应该在x轴正中
-		onwW = (width - w)/2;
-		nativeAdConfiguration.ctaButtonProperty = new ATNativeItemProperty(onwW, onwH, w, h, "#E5A63D", "#ffffff", g);
+		x = (width - w)/2;
+		nativeAdConfiguration.ctaButtonProperty = new ATNativeItemProperty(x, y, w, h, "#E5A63D", "#ffffff", textSize);
 //        按钮背景颜色 #E5A63D橘红色.
 
 		//描述控件
-		onwW = 0;
+		x = 0;
 		// The description line sits 355 px above the bottom edge, so 110 px above the button's top
 		// when the same height is used.
-		onwH = (int) (height - 355);
+		y = (int) (height - 355);
 		w = (int)width;
 		h = 50;
-		g = 12;
-		nativeAdConfiguration.descProperty = new ATNativeItemProperty(onwW, onwH, w, h, bgColor, "#777777", g);
+		textSize = 12;
+		nativeAdConfiguration.descProperty = new ATNativeItemProperty(x, y, w, h, bgColor, "#777777", textSize);
 
 		//主图控件区域
-		onwW = 0;
-		onwH = 0;
+		x = 0;
+		y = 0;
 		w = width;
 		h = height;
-		nativeAdConfiguration.mainImageProperty = new ATNativeItemProperty(onwW, onwH, w, h, "#ffffff", "#000000", g);
+		nativeAdConfiguration.mainImageProperty = new ATNativeItemProperty(x, y, w, h, "#ffffff", "#000000", textSize);
 
 		//标题控件
-		onwW = 0;
-		onwH = 0;
+		x = 0;
+		y = 0;
 		w = (int)width;
 		h = 50;
-		g = 12;
-		nativeAdConfiguration.titleProperty = new ATNativeItemProperty(onwW, onwH, w, h, bgColor, "#777777", g);
+		textSize = 12;
+		nativeAdConfiguration.titleProperty = new ATNativeItemProperty(x, y, w, h, bgColor, "#777777", textSize);
 
 		ATNativeAdView nativeAdView = new ATNativeAdView(nativeAdConfiguration);
 
@@ -982,21 +982,21 @@ public class ToponAdManager :AdsServiceLike
 
         // banner广告的尺寸,按屏幕宽度自定义
 
-        int w_h = 640;
+        int bannerWidth = 640;
         // Banner width is the screen width minus 100 up to 1080 px, or 1080 beyond that. The
         // height keeps a 640:100 ratio. For a 1080-wide screen, w = 980 and h = 980*100/640 = 153,
         // using integer division. A screen 100 px wide or less gives zero or negative sizes.
         if (Screen.width <= 1080)
         {
-            w_h = Screen.width - 100;
+            bannerWidth = Screen.width - 100;
         }
         else
         {
-            w_h = 1080;
+            bannerWidth = 1080;
         }
-        int h_h = ((w_h * 100) / 640);
+        int bannerHeight = ((bannerWidth * 100) / 640);
 
-        var size = new ATSize(w_h, h_h, true);
+        var size = new ATSize(bannerWidth, bannerHeight, true);
         localExtra.Add(ATBannerAdLoadingExtra.kATBannerAdLoadingExtraBannerAdSizeStruct, size);
 
         ATBannerAd.Instance.loadBannerAd(mPlacementId_banner_all, localExtra);
@@ -1009,23 +1009,23 @@ public class ToponAdManager :AdsServiceLike
 
         // This must match the size computed in loadBannerAd, or the shown frame differs from the
         // loaded banner's size.
-        int w_h = 640;
+        int bannerWidth = 640;
         if (Screen.width <= 1080)
         {
-            w_h = Screen.width - 100;
+            bannerWidth = Screen.width - 100;
         }
         else
         {
-            w_h = 1080;
+            bannerWidth = 1080;
         }
-        int h_h = ((w_h * 100) / 640);
+        int bannerHeight = ((bannerWidth * 100) / 640);
 
         // The banner is centred across the screen and placed flush with the bottom. For a
         // 1080×1920 screen this gives x = 50 and y = 1920-153 = 1767.
-        int ow_h = (Screen.width - w_h)/2;
-        int oh_h = Screen.height - h_h ;
+        int bannerX = (Screen.width - bannerWidth)/2;
+        int bannerY = Screen.height - bannerHeight ;
 
-        ATRect myrect = new ATRect(ow_h, oh_h, w_h, h_h, true);
+        ATRect myrect = new ATRect(bannerX, bannerY, bannerWidth, bannerHeight, true);
 
         ATBannerAd.Instance.showBannerAd(mPlacementId_banner_all, myrect);
 

@@ -200,15 +200,15 @@ public class Util : MonoBehaviour {
             skinMeshDic = new Dictionary<string, Mesh>();
         }
 
-        Mesh __mesh;
+        Mesh mesh;
 
-        skinMeshDic.TryGetValue(meshName, out __mesh);
-		if (__mesh == null) { 
-			__mesh = Resources.Load<Mesh>(path);
-            skinMeshDic[meshName] = __mesh;
+        skinMeshDic.TryGetValue(meshName, out mesh);
+		if (mesh == null) { 
+			mesh = Resources.Load<Mesh>(path);
+            skinMeshDic[meshName] = mesh;
 		}
 
-		return __mesh;
+		return mesh;
 	}
 
     public static Dictionary<string, GameObject> objPrefabsDic;

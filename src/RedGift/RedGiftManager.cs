@@ -137,9 +137,9 @@ namespace RedGift
             int packetType = 1;
             if (_questStates.ContainsKey(packetType))
             {
-                var tmp = _questStates[packetType];
+                var questState = _questStates[packetType];
                 _questStates.Remove(packetType);
-                messageSender.CsRedGiftOpenReward(tmp.redPacketToken, 1);
+                messageSender.CsRedGiftOpenReward(questState.redPacketToken, 1);
             }
         }
 
@@ -294,9 +294,9 @@ namespace RedGift
             // send nothing.
             if (_questStates.ContainsKey(packetType))
             {
-                var tmp = _questStates[packetType];
+                var questState = _questStates[packetType];
                 _questStates.Remove(packetType);
-                messageSender.CsRedGiftOpenReward(tmp.redPacketToken, 0);
+                messageSender.CsRedGiftOpenReward(questState.redPacketToken, 0);
             }
         }
 

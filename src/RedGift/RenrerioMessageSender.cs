@@ -106,13 +106,13 @@ namespace RedGift
         /// <summary>
         /// 打开红包.
         /// </summary>
-        public void CsRedGiftOpenReward(string BallToken, int isGiveUp = 0)
+        public void CsRedGiftOpenReward(string redPacketToken, int giveUpFlag = 0)
         {
             if(string.IsNullOrEmpty(AccessTokenHolder.accessToken)) return;
             var message = new CsRedGiftOpenReward();
-            message.redPacketToken = BallToken;
+            message.redPacketToken = redPacketToken;
             // giveUpFlag is sent as the given int, 0 by default.
-            message.giveUpFlag = isGiveUp;
+            message.giveUpFlag = giveUpFlag;
             httpService.SendMessage(message);
         }
 

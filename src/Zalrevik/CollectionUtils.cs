@@ -149,22 +149,22 @@ namespace Zalrevik
         /// </summary>
         public static string ToString(IDictionary o, string delimiter = ",")
         {
-            var h = new StringBuilder();
-            h.Append("[");
+            var sb = new StringBuilder();
+            sb.Append("[");
             foreach (DictionaryEntry o1 in o)
             {
                 // The buffer holds more than "[" only after the first item, so the delimiter goes
                 // between items only. For example {a:1,b:2} gives "[a=1,b=2]".
-                if (h.Length > 1)
+                if (sb.Length > 1)
                 {
-                    h.Append(delimiter);
+                    sb.Append(delimiter);
                 }
 
-                h.Append(o1.Key).Append('=').Append(o1.Value);
+                sb.Append(o1.Key).Append('=').Append(o1.Value);
             }
 
-            h.Append("]");
-            return h.ToString();
+            sb.Append("]");
+            return sb.ToString();
         }
 
         public static string ToString(IEnumerable o, string delimiter = ",")
@@ -175,20 +175,20 @@ namespace Zalrevik
                 return "null";
             }
 
-            var h = new StringBuilder();
-            h.Append("[");
+            var sb = new StringBuilder();
+            sb.Append("[");
             foreach (var o1 in o)
             {
-                if (h.Length > 1)
+                if (sb.Length > 1)
                 {
-                    h.Append(delimiter);
+                    sb.Append(delimiter);
                 }
 
-                h.Append(o1);
+                sb.Append(o1);
             }
 
-            h.Append("]");
-            return h.ToString();
+            sb.Append("]");
+            return sb.ToString();
         }
     }
 }

@@ -42,12 +42,12 @@ namespace Zalrevik
             return IsToday(FromTimeMillis(timestamp).ToLocalTime());
         }
 
-        public static bool IsToday(System.DateTime paramDateTime)
+        public static bool IsToday(System.DateTime dateTime)
         {
             // Compares only year, month and day, ignoring Kind.
-            System.DateTime datatimeNow = System.DateTime.Now;
-            return paramDateTime.Year == datatimeNow.Year && paramDateTime.Month == datatimeNow.Month &&
-                   paramDateTime.Day == datatimeNow.Day;
+            System.DateTime now = System.DateTime.Now;
+            return dateTime.Year == now.Year && dateTime.Month == now.Month &&
+                   dateTime.Day == now.Day;
         }
     }
 }

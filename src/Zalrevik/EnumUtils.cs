@@ -10,19 +10,19 @@ namespace Zalrevik
         /// </summary>
         public static T Parse<T>(object param)
         {
-            T eff = default(T);
+            T result = default(T);
             if (int.TryParse((string) param, out int val))
             {
-                eff = (T) Enum.ToObject(typeof(T), val);
+                result = (T) Enum.ToObject(typeof(T), val);
             }
             else
             {
                 string name = (string) param;
                 // Matching of names is case-insensitive; an unknown name throws.
-                eff = (T) Enum.Parse(typeof(T), name, true);
+                result = (T) Enum.Parse(typeof(T), name, true);
             }
 
-            return eff;
+            return result;
         }
 
         /// <summary>
@@ -49,9 +49,9 @@ namespace Zalrevik
             else
             {
                 // Enum.TryParse also accepts comma-separated flag names.
-                if (Enum.TryParse(s, true, out T name))
+                if (Enum.TryParse(s, true, out T parsed))
                 {
-                    returnVal = name;
+                    returnVal = parsed;
                     return true;
                 }
             }

@@ -58,11 +58,11 @@ namespace Zalrevik {
         public static T GetProperties<T>() {
             var type = typeof(T);
             var instance = (T) System.Activator.CreateInstance(type);
-            ReflectionUtils.DoWithFields(type, value => {
-                var valueAttr = ReflectionUtils.GetCustomAttribute<Value>(value, false);
+            ReflectionUtils.DoWithFields(type, field => {
+                var valueAttr = ReflectionUtils.GetCustomAttribute<Value>(field, false);
                 if (valueAttr != null) {
                     if (valueAttr.Key != null) {
-                        value.SetValue(instance, Get(valueAttr.Key));
+                        field.SetValue(instance, Get(valueAttr.Key));
                     }
                 }
             }, v => true);
@@ -79,11 +79,11 @@ namespace Zalrevik {
             if (_multiEnabled) {
                 // One resource holds a map for each profile. It must contain a "default" entry and
                 // an entry for every active profile.
-                IDictionary list = LoadMultiProperties("Config/AppMulti");
-                var defaultMap = (IDictionary) list["default"];
+                IDictionary profiles = LoadMultiProperties("Config/AppMulti");
+                var defaultMap = (IDictionary) profiles["default"];
                 environment.propertySources.AddFirst(new MapPropertySource("default", defaultMap));
                 foreach (var s in _activeProfiles) {
-                    var part = (IDictionary) list[s];
+                    var part = (IDictionary) profiles[s];
                     environment.propertySources.AddFirst(new MapPropertySource(s, part));
                 }
             }

@@ -89,8 +89,8 @@ namespace Zalrevik {
         public static Rect GetRectInCanvas(RectTransform objectRect, Canvas canvas, Camera mCamera, SpaceType spaceType) {
             // Unknown SpaceType values fall through to Rect.zero.
             Vector2 canvasPos; //Canvas 上坐标
-            var wlrd = (Vector2)mCamera.WorldToScreenPoint(objectRect.position);
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.GetComponent<RectTransform>(), wlrd, mCamera, out canvasPos);
+            var screenPoint = (Vector2)mCamera.WorldToScreenPoint(objectRect.position);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.GetComponent<RectTransform>(), screenPoint, mCamera, out canvasPos);
             var scaleFactor = canvas.scaleFactor;
             var size = objectRect.rect.size;
             // Treats the object's position as the centre of its rect, so the corners lie half its

@@ -8,9 +8,9 @@ namespace Zalrevik
         /// <summary>
         /// Returns only the first matching attribute, or default when none exists.
         /// </summary>
-        public static T GetCustomAttribute<T>(MemberInfo type, bool inherit = false)
+        public static T GetCustomAttribute<T>(MemberInfo member, bool inherit = false)
         {
-            var attributes = type.GetCustomAttributes(typeof(T), inherit);
+            var attributes = member.GetCustomAttributes(typeof(T), inherit);
             if (attributes != null && attributes.Length > 0)
             {
                 return (T) attributes[0];

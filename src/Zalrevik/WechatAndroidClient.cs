@@ -29,11 +29,11 @@ namespace Zalrevik
             this._appSecret = appSecret;
 
             // The helper receives this proxy so that Java can call back the on* methods.
-            var _weixinHelper = new AndroidJavaObject("com.zalrevik.social.wechat.WechatHelper", this);
-            _weixinHelper.Call("initialize", appId, appSecret);
+            var helper = new AndroidJavaObject("com.zalrevik.social.wechat.WechatHelper", this);
+            helper.Call("initialize", appId, appSecret);
             // The field is only assigned after initialize returns, so a failure inside the call
             // leaves the client without a helper.
-            this._weixinHelper = _weixinHelper;
+            this._weixinHelper = helper;
         }
 
         public void Authorize()
