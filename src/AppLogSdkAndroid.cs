@@ -67,7 +67,6 @@ internal class AppLogSdkAndroid : AppLogSdkOperations
     {
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext");
-        return context;
+        return currentActivity.Call<AndroidJavaObject>("getApplicationContext");
     }
 }

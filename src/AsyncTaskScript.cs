@@ -38,7 +38,6 @@ class SimpleTaskScheduler
 
     public void Schedule(Action task, float delay)
     {
-        var time = Time.realtimeSinceStartup;
         var futureTask
             = new ScheduledFutureTask(task, delay, 0);
         _queue.Add(futureTask);
@@ -46,9 +45,7 @@ class SimpleTaskScheduler
 
     public void AddDelayTask(Action task, float delayTime)
     {
-        var timeBase = Time.realtimeSinceStartup;
-        var period = 0;
-        new ScheduledFutureTask(task, delayTime, period);
+        new ScheduledFutureTask(task, delayTime, 0);
     }
 }
 

@@ -19,7 +19,6 @@ public class BaseBehaviour : MonoBehaviour
     /// </summary>
     void OnApplicationQuit()
     {
-        var value = _isApplicationQuited;
         _isApplicationQuited = true;
         if (ApplicationQuitEvent != null)
             ApplicationQuitEvent(this);

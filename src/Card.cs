@@ -37,7 +37,7 @@ public class Card
 
     public static int GetValue(int typeId, int number)
     {
-        return ((int)typeId << TYPE_BIT_START) | (number << NUMBER_BIT_START);
+        return (typeId << TYPE_BIT_START) | (number << NUMBER_BIT_START);
     }
 
     public static CardType GetType(int value)

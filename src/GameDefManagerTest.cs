@@ -70,7 +70,7 @@ public class GameDefManagerTest : MonoBehaviour
 			TestEnv();
 
 			// Round-trips cards through LitJson and logs both the JSON and the deserialized array.
-			string json = JsonMapper.ToJson(new Card[] { Card.FromValue((ushort)5), Card.FromValue((ushort)257), Card.FromValue((ushort)258) });
+			string json = JsonMapper.ToJson(new Card[] { Card.FromValue(5), Card.FromValue(257), Card.FromValue(258) });
 			Debug.LogFormat("Cards {0}", json);
 			Card[] cards = JsonMapper.ToObject<Card[]>(json);
 			Debug.LogFormat("Cards {0}", ObjectUtils.NullSafeToString(cards, true));

@@ -507,7 +507,6 @@ public class GameMediator : EventMediator
 		view.ChageUndo(model.Player.UndoNum);
 		view.ChageRocky(model.Player.RockyNum);
 		view.UpdateScoreLabValue(model.Player.Score, model.Player.HighestScore);
-		PlayerLevelDef levelDef = GameDefManager.INSTANCE.GetPlayerLevelDef(model.Player.Level);
 		SaveGame();
 	}
 
@@ -1302,7 +1301,6 @@ public class GameMediator : EventMediator
 			if (slotCards[i] != null)
 			{
 				int length = slotCards[i].Cards.Length;
-				Card[] cs = new Card[length];
 				for (int j = 0; j < length; j++)
 				{
 					if (slotCards[i].Cards[j] != null)

@@ -69,7 +69,7 @@ public class ScreenManager
         #region 判断是不是ipad
         // For example, 1536x2048 (0.75) counts, while 9:16 phones (0.5625) do not. isXR and isPad
         // are never both true.
-        if ((float)((float)Screen.width / (float)Screen.height) > 0.7f)
+        if ((float)Screen.width / Screen.height > 0.7f)
         {
             isPad = true;
         }

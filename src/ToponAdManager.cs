@@ -894,7 +894,7 @@ public class ToponAdManager :AdsServiceLike
 		// The button sits 245 px above the bottom edge and is centred across. For a 600-wide rect,
 		// x = (600-450)/2 = 75. Rects narrower than 450 give a negative x, and ones shorter
 		// than 245 give a negative y.
-		y = (int) (height - 245);
+		y = height - 245;
 		w = 450;
 		h = 100;
 		//按钮应该在x轴正中
@@ -906,8 +906,8 @@ public class ToponAdManager :AdsServiceLike
 		x = 0;
 		// The description line sits 355 px above the bottom edge, so 110 px above the button's top
 		// when the same height is used.
-		y = (int) (height - 355);
-		w = (int)width;
+		y = height - 355;
+		w = width;
 		h = 50;
 		textSize = 12;
 		nativeAdConfiguration.descProperty = new ATNativeItemProperty(x, y, w, h, bgColor, "#777777", textSize);
@@ -922,7 +922,7 @@ public class ToponAdManager :AdsServiceLike
 		//标题控件
 		x = 0;
 		y = 0;
-		w = (int)width;
+		w = width;
 		h = 50;
 		textSize = 12;
 		nativeAdConfiguration.titleProperty = new ATNativeItemProperty(x, y, w, h, bgColor, "#777777", textSize);

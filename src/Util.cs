@@ -167,8 +167,7 @@ public class Util : MonoBehaviour {
     public static int SpecificDateNum()
     {
         DateTime date = DateTime.Now;
-        int datenum = date.Year * 10000 + date.Month * 100 + date.Day;
-        return datenum;
+        return date.Year * 10000 + date.Month * 100 + date.Day;
 
     }
 

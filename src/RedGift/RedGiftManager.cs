@@ -223,8 +223,7 @@ namespace RedGift
         /// </summary>
         private void OnSignInSuccess(IEvent payload)
         {
-            var account = (ScAccountSignInSocial) payload.data;
-            _account = account;
+            _account = (ScAccountSignInSocial) payload.data;
 
             GetBag();
             GetSocialConnections();
@@ -265,8 +264,7 @@ namespace RedGift
 
         private void OnBagInfo(IEvent payload)
         {
-            var bag = (PsRedGiftBag) payload.data;
-            _bag = bag;
+            _bag = (PsRedGiftBag) payload.data;
         }
 
         private void OnQuestState(IEvent e)
@@ -278,8 +276,7 @@ namespace RedGift
 
         private void OnExchangeHistory(IEvent e)
         {
-            var res = (ScRedGiftExchangeHistory) e.data;
-            _exchangeHistory = res;
+            _exchangeHistory = (ScRedGiftExchangeHistory) e.data;
         }
 
         public void CheckRedGift()

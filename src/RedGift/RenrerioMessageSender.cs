@@ -31,14 +31,13 @@ namespace RedGift
             providerId = providerId ?? platformProviderId;
             // By default the device identifier is the provider user id, so sign-in is tied to the device.
             providerUserId = providerUserId ?? GetDeviceID();
-            var hbType = redGiftProperties.hbType;
             var message = new CsAccountSignInSocial();
             message.providerId = providerId;
             message.providerUserId = providerUserId;
             message.runtimePlatform = GetRuntimePlatform();
             message.packageName = Application.identifier;
             message.versionName = Application.version;
-            message.hbType = hbType;
+            message.hbType = redGiftProperties.hbType;
             // This is the only sender without a token check, because its reply is what sets the
             // token.
             httpService.SendMessage(message);

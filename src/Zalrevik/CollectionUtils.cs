@@ -73,8 +73,7 @@ namespace Zalrevik
             var idx = 0;
             foreach (var o in collection)
             {
-                object value = o;
-                array.SetValue(ConvertUtils.ConvertTo(value, elementType), idx++);
+                array.SetValue(ConvertUtils.ConvertTo(o, elementType), idx++);
             }
 
             return (T[]) array;

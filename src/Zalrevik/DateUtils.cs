@@ -30,8 +30,7 @@ namespace Zalrevik
             bool isMillis = true;
             int multiplier = isMillis ? (int) (System.TimeSpan.TicksPerMillisecond)
                 : (int) (System.TimeSpan.TicksPerSecond);
-            var date = new System.DateTime(Jan1st1970.Ticks + (timeMillis * multiplier), System.DateTimeKind.Utc);
-            return date;
+            return new System.DateTime(Jan1st1970.Ticks + (timeMillis * multiplier), System.DateTimeKind.Utc);
         }
 
         /// <summary>

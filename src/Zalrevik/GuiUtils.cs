@@ -129,8 +129,7 @@ namespace Zalrevik {
             }
 
             if (spaceType == SpaceType.AndroidScreen) {
-                var re = new Rect(androidPos, size2);
-                return re;
+                return new Rect(androidPos, size2);
             }
 
             Debug.LogWarning("GetRectInCanvas error.");
