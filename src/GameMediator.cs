@@ -49,10 +49,10 @@ public class GameMediator : EventMediator
 	{
 		view.Init();
 
-		view.dispatcher.AddListener("Event_OnPauseBtnClick", OnPauseBtnClick);
-		view.dispatcher.AddListener("Event_OnRefreshClick", OnRefreshClick);
-		view.dispatcher.AddListener("Event_OnRollbackClick", OnRollbackClick);
-		view.dispatcher.AddListener("Event_OnDiscardClick", OnDiscardClick);
+		view.dispatcher.AddListener(GameView.Event_OnPauseBtnClick, OnPauseBtnClick);
+		view.dispatcher.AddListener(GameView.Event_OnRefreshClick, OnRefreshClick);
+		view.dispatcher.AddListener(GameView.Event_OnRollbackClick, OnRollbackClick);
+		view.dispatcher.AddListener(GameView.Event_OnDiscardClick, OnDiscardClick);
 
 		dispatcher.AddListener(ApplicationCmd.MainGame_GameStart, GameStartEnter);
 		dispatcher.AddListener(ApplicationCmd.StartMediatorShow, OnShowStartGame);

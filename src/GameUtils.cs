@@ -35,7 +35,7 @@ public class GameUtils
     /// <returns></returns>
     public static DateTime ConvertTimeMillisToDateTime(long timeInMillis)
     {
-        return new DateTime(1970, 1, 1, 0, 0, 0).AddMilliseconds(timeInMillis);
+        return Jan1st1970.AddMilliseconds(timeInMillis);
     }
 
     /// <summary>

@@ -241,7 +241,7 @@ public class Play800Sdk : SdkLike
             { "ip", "127.0.0.1" },
             { "uid", GameUtils.GetDeviceID() },
             { "gid", GID },
-            { "sid", "1" },
+            { "sid", SID },
             { "roleid", "" },
             { "rolename", "" },
             { "level", "0" },

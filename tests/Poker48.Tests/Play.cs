@@ -31,7 +31,7 @@ public class Play
         Zalrevik.Env.ActiveProfiles = EnvCfg.GetProfiles(); // as Poker48Root does before the environment is first read
         var env = (Zalrevik.AbstractEnvironment)Zalrevik.Env.SharedInstance;
         env.propertySources.AddFirst(new Zalrevik.MapPropertySource("tests",
-            new System.Collections.Hashtable { { "red-gift.server-url", "http://127.0.0.1:" + port } }));
+            new System.Collections.Hashtable { { RedGift.GameHttpService.ServerUrlKey, "http://127.0.0.1:" + port } }));
         EngineHost.OnLog += line => current?.Log.Add(line);
     }
 

@@ -69,7 +69,7 @@ public class RedGiftTests
     public void SignsInEvery15sUntilItHoldsATokenAndKeepsAliveEvery60s()
     {
         Play play;
-        RG.Outage["red-gift.server-url"] = "http://127.0.0.1:1";
+        RG.Outage[GameHttpService.ServerUrlKey] = "http://127.0.0.1:1";
         try
         {
             play = RG.Fresh("redgift");
