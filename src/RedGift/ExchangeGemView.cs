@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zalrevik;
 using UnityEngine.UI;
-using R = R;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 

@@ -2,7 +2,6 @@ using Zalrevik;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
-using R = R;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 
@@ -39,7 +38,6 @@ namespace RedGift
             {
                 EmptyHistoryText.gameObject.SetActive(true);
                 ItemGroup.SetActive(false);
-                EmptyHistoryText.gameObject.SetActive(true);
                 return;
             }
             

@@ -2,7 +2,6 @@ using Zalrevik;
 using RedGift;
 using UnityEngine;
 using UnityEngine.UI;
-using R = R;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 
