@@ -40,10 +40,10 @@ public class I18nCfg
         var messages = this.GameDefManager.GetStringItems();
         if (messages != null)
         {
-            foreach (var msgs in messages)
+            foreach (var item in messages)
             {
-                AddMessageTo(messageSource, msgs.code, Locale.SIMPLIFIED_CHINESE, msgs.zhcnValue);
-                AddMessageTo(messageSource, msgs.code, Locale.ENGLISH, msgs.enValue);
+                AddMessageTo(messageSource, item.code, Locale.SIMPLIFIED_CHINESE, item.zhcnValue);
+                AddMessageTo(messageSource, item.code, Locale.ENGLISH, item.enValue);
             }
         }
         _messageSource = messageSource;

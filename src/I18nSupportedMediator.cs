@@ -143,17 +143,17 @@ public class I18nSupportedMediator : EventMediator
 
     private void UpdateLabelTexts()
     {
-        foreach (var text in _i18NTextItems)
+        foreach (var item in _i18NTextItems)
         {
-            UpdateLabelTexts(text);
+            UpdateLabelTexts(item);
         }
     }
 
-    private void UpdateLabelTexts(I18nTextItem text)
+    private void UpdateLabelTexts(I18nTextItem item)
     {
-        if (text != null && text.TextObj != null && StringUtils.HasText(text.Code))
+        if (item != null && item.TextObj != null && StringUtils.HasText(item.Code))
         {
-            text.TextObj.text = getString(text.Code);
+            item.TextObj.text = getString(item.Code);
         }        
     }
 

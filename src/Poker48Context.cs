@@ -35,10 +35,10 @@ public class Poker48Context : MVCSContext {
         injectionBinder.Bind<SdkManager>().ToSingleton();
 
         // ads
-        var adsConfigs = new AdsConfig ();
-        adsConfigs.env = env;
-        adsConfigs.Initialize ();
-        injectionBinder.Bind<AdsServiceLike> ().ToValue (adsConfigs.AdsService);
+        var adsConfig = new AdsConfig ();
+        adsConfig.env = env;
+        adsConfig.Initialize ();
+        injectionBinder.Bind<AdsServiceLike> ().ToValue (adsConfig.AdsService);
 
         // 语言文件
         var gameDefManager = new GameDefManager ();
